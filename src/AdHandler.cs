@@ -90,6 +90,14 @@ public class AdHandler : MonoBehaviour {
 				}
 			};
 			HZInterstitialAd.SetDisplayListener(listener);
+			HZVideoAd.AdDisplayListener videoListener = delegate(string adState, string adTag)
+			{
+				if( adState.Equals("hide") )
+				{
+					completedVideoAd();
+				}
+			};
+			HZVideoAd.SetDisplayListener(videoListener);
 			Heyzap.HeyzapAds.Start("YOUR_HEYZAP_PUBLISHER_ID", 0);
 
 			Heyzap.HZVideoAd.Fetch();

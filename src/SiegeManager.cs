@@ -225,6 +225,7 @@ public class SiegeManager : MonoBehaviour {
         setLowMotion( lowMotion );
 
         twitterShare = PlayerPrefs.GetInt( "twitterShare", 1 ) != 0;
+        setTwitterShare( twitterShare );
 
         bool allowGooglePlay = PlayerPrefs.GetInt( "noGooglePlay", 0 ) == 0;
         conserveBattery = PlayerPrefs.GetInt( "conserveBattery", 0 ) != 0;
@@ -714,6 +715,14 @@ public class SiegeManager : MonoBehaviour {
     }
 
     void setTwitterShare( bool twitter ) {
+        twitterShare = twitter;
+        PlayerPrefs.SetInt( "twitterShare", twitterShare ? 1 : 0 );
+        if( twitterShare ) {
+            tx_socialNetwork.text = "On";
+        }
+        else {
+            tx_socialNetwork.text = "<size=80%>Off";
+        }
     }
 
     bool conserveBattery;

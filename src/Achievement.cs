@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class Achievement {
+	public string appleID;
+	public bool achieved;
+}

@@ -1,0 +1,7 @@
+// The betting modes' extra record, written by saveVegasState.
+[System.Serializable]
+public class GameStateVegasAdditional {
+	public float currentMultiplier;
+	public bool madeWager;
+	public int wagerLevel;
+}

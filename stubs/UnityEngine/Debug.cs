@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine's Debug (not the real engine): writes to standard error.
+using System;
+
+namespace UnityEngine {
+	public static class Debug {
+		public static void Log(object message) => Console.Error.WriteLine(message);
+		public static void Log(object message, Object context) => Log(message);
+		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
+		public static void LogWarning(object message, Object context) => LogWarning(message);
+		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
+		public static void LogError(object message, Object context) => LogError(message);
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine's Random (not the real engine).
+namespace UnityEngine {
+	public static class Random {
+		static System.Random rng = new System.Random();
+		public static void InitState(int seed) { rng = new System.Random(seed); }
+		public static float value => (float)rng.NextDouble();
+		public static float Range(float min, float max) => min + (max - min) * value;
+		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+	}
+}
