@@ -78,7 +78,7 @@ public class AchievementHandler : MonoBehaviour {
 			if(a.achieved) {
 				n++;
 			}
-			lines += (a.achieved ? "[x] " : "[ ] ") + a.appleID + "\n";
+			lines += (lines == "" ? "" : "\n") + (a.achieved ? "[x] " : "[ ] ") + a.appleID;
 		}
 		countText.text = n + "/" + achievements.Length;
 		listText.text = lines;

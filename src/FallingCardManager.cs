@@ -76,9 +76,7 @@ public class FallingCardManager : MonoBehaviour {
 		paused = true;
 	}
 
-	// Low motion keeps them still: moveCameraUp unpauses without checking it.
 	public void unpause() {
-		makeCards();
-		paused = manager.lowMotion;
+		paused = false;
 	}
 }
