@@ -11,6 +11,7 @@ public class Scene {
 	public SiegeManager manager;
 	public GameObject managerObject;
 	public AudioMixer mixer;
+	GameObject background;
 
 	static readonly string[] modes = { "single", "double", "cribbage", "vegas", "grit" };
 	static readonly string[] modeTitles = { "Single Deck", "Double Deck", "Fifteens", "Vegas Mode", "True Grit Mode" };
@@ -93,6 +94,8 @@ public class Scene {
 		Resources.Register("Prefabs/PatternSprite", tile);
 		tile.SetActive(true);
 
+		// Made before the manager, so the wallpaper starts before SiegeManager.Start sets night mode.
+		background = Obj("Background", null, 0, 9.5f);
 		managerObject = new GameObject("Manager");
 		managerObject.tag = "manager";
 		managerObject.SetActive(false);
@@ -246,7 +249,7 @@ public class Scene {
 		GameObject man = managerObject;
 
 		// The wallpaper behind the menu, and the cards falling down it.
-		GameObject bg = m.background = Obj("Background", null, 0, 9.5f);
+		GameObject bg = m.background = background;
 		BGPatternBuilder pattern = bg.AddComponent<BGPatternBuilder>();
 		pattern.Anchor_UL = Obj("Anchor UL", bg, -6f, 22f).transform;
 		pattern.Anchor_UR = Obj("Anchor UR", bg, 6f, 22f).transform;

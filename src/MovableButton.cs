@@ -2,17 +2,17 @@ using UnityEngine;
 using TMPro;
 
 /// <summary>
-/// The cash-in button: slides in when given a text or colour, out when hidden. A tap while
-/// enabled cashes in the selected cards.
+/// The cash-in button: slides in when given a text or colour, out past the screen's right edge
+/// when hidden. A tap while enabled cashes in the selected cards.
 /// </summary>
 public class MovableButton : MonoBehaviour {
 	public TextMeshPro text;
 	public tk2dSprite background;
 
 	SiegeManager manager;
-	const float outOffset = -3f;
-	float inY;
-	bool inYSet;
+	const float outOffset = 3f;
+	float inX;
+	bool inXSet;
 	bool shown = true;
 
 	void Start() {
@@ -40,14 +40,14 @@ public class MovableButton : MonoBehaviour {
 	}
 
 	void move(bool toIn) {
-		if(!inYSet) {
-			inY = transform.localPosition.y;
-			inYSet = true;
+		if(!inXSet) {
+			inX = transform.localPosition.x;
+			inXSet = true;
 		}
 		if(shown != toIn) {
 			shown = toIn;
 			LeanTween.cancel(gameObject);
-			LeanTween.moveLocalY(gameObject, toIn ? inY : inY + outOffset, 0.25f).setEase(LeanTweenType.easeOutCirc);
+			LeanTween.moveLocalX(gameObject, toIn ? inX : inX + outOffset, 0.25f).setEase(LeanTweenType.easeOutCirc);
 		}
 	}
 

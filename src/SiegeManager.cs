@@ -309,6 +309,8 @@ public class SiegeManager : MonoBehaviour {
         }
         else {
             doingIntroTutorial = true;
+            // The tutorial game starts on the table, so the camera counts as on the game.
+            cameraOnGame = true;
             // A first run goes straight into a single-deck game for the tutorial.
             tryAgainTarget = newGameSingle;
 
