@@ -63,8 +63,10 @@ public class Play : IDisposable {
 	// The device stops; the same data folder can start again with Reopen.
 	public Play Reopen(int seed = 1) {
 		runner.Quit();
+		Play next = new Play(seed, data, cloud);
+		next.ownsData = ownsData;
 		ownsData = false;
-		return new Play(seed, data, cloud);
+		return next;
 	}
 
 	public void Dispose() {
