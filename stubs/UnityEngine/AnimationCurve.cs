@@ -13,10 +13,6 @@ namespace UnityEngine {
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public int length => keys.Length;
 
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) {
-			float s = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0;
-			return new AnimationCurve(new Keyframe(t0, v0, s, s), new Keyframe(t1, v1, s, s));
-		}
 		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
 			new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 

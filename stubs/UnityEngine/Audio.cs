@@ -9,11 +9,8 @@ namespace UnityEngine {
 	public sealed class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop, mute, playOnAwake = true;
 		public Audio.AudioMixerGroup outputAudioMixerGroup;
-		public bool isPlaying => false;
 		public void Play() {}
-		public void Stop() {}
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) {}
 	}
 }

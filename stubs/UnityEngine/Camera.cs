@@ -7,9 +7,7 @@ namespace UnityEngine {
 
 	// Orthographic, looking along +z, unrotated.
 	public sealed class Camera : Behaviour {
-		public bool orthographic = true;
 		public float orthographicSize = 5;
-		public float aspect => (float)Screen.width / Screen.height;
 
 		public static Camera main {
 			get {

@@ -12,12 +12,10 @@ namespace UnityEngine {
 			set { if (go != null) go.name = value; else base.name = value; }
 		}
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.tag == t;
 
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(System.Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
@@ -37,17 +35,12 @@ namespace UnityEngine {
 					Engine.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled => on && go != null && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class YieldInstruction {}
@@ -59,7 +52,6 @@ namespace UnityEngine {
 
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal double resumeAt;
 		internal int frame;

@@ -207,16 +207,11 @@ namespace UnityEngine {
 				Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = mb, root = e };
+			var c = new Coroutine { owner = mb };
 			c.stack.Push(e);
 			routines.Add(c);
 			Advance(c);
 			return c;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour mb, IEnumerator e) {
-			foreach (var c in routines)
-				if (c.owner == mb && (e == null || c.root == e)) c.done = true;
 		}
 
 		// Runs the coroutine to its next wait: null = next frame, WaitForSeconds, a nested IEnumerator or Coroutine.

@@ -49,7 +49,6 @@ namespace UnityEngine {
 			else if (was && !now) Engine.Deactivate(this);
 		}
 
-		public bool CompareTag(string t) => tag == t;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type) {
@@ -72,10 +71,6 @@ namespace UnityEngine {
 			var l = new List<T>();
 			foreach (var c in components) if (c is T t) l.Add(t);
 			return l.ToArray();
-		}
-		public T GetComponentInChildren<T>(bool includeInactive = false) {
-			var a = GetComponentsInChildren<T>(includeInactive);
-			return a.Length > 0 ? a[0] : default;
 		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
 			var l = new List<T>();
@@ -122,7 +117,5 @@ namespace UnityEngine {
 			foreach (var g in Engine.objects) if (g.tag == tag && g.activeInHierarchy) return g;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) =>
-			Engine.objects.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine {
 		public static Vector3 mousePosition { get; internal set; }
 		// A key pressed through Engine.PressKey goes down and up within one frame.
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => up.Contains(key);
 
 		internal static void Clear() {
 			pressed.Clear();

@@ -35,14 +35,6 @@ namespace UnityEngine {
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, position, rotation, parent);
 
-		public static T FindObjectOfType<T>() where T : Object {
-			foreach (var g in Engine.objects.ToArray()) {
-				if (g is T t) return t;
-				if (g.activeInHierarchy) foreach (var c in g.components) if (c is T ct) return ct;
-			}
-			return null;
-		}
-
 		// Deep copy of the object tree: every component's fields, references into the tree remapped.
 		static Object Clone(Object original, Vector3? pos, Quaternion rot, Transform parent) {
 			if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -122,7 +114,4 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute {}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute {}
 }

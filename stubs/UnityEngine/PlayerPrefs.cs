@@ -47,9 +47,7 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) { data[key] = value; }
 		public static void SetFloat(string key, float value) { data[key] = value; }
 		public static void SetString(string key, string value) { data[key] = value ?? ""; }
-		public static bool HasKey(string key) => data.ContainsKey(key);
 		public static void DeleteKey(string key) { data.Remove(key); }
-		public static void DeleteAll() { data.Clear(); }
 
 		internal static void Clear() {
 			data.Clear();

@@ -4,11 +4,8 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public class Renderer : Component {
 		public bool enabled = true;
-		public int sortingLayerID, sortingOrder;
+		public int sortingLayerID;
 		public string sortingLayerName = "Default";
-		Material mat;
-		public Material material { get => mat ??= new Material(); set => mat = value; }
-		public Material sharedMaterial { get => material; set => mat = value; }
 	}
 
 	public class MeshRenderer : Renderer {}
@@ -17,10 +14,6 @@ namespace UnityEngine {
 		public Color color = Color.white;
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Material() {}
-		public Material(Material source) {
-			color = source.color;
-			floats = new Dictionary<string, float>(source.floats);
-		}
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
 	}

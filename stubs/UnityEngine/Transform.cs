@@ -1,11 +1,9 @@
 // Stand-in for the Unity engine's Transform (not the real engine).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform parentT;
 		internal List<Transform> children = new List<Transform>();
 		public Vector3 localPosition { get; set; }
@@ -24,7 +22,6 @@ namespace UnityEngine {
 		}
 		public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p) {
@@ -58,9 +55,6 @@ namespace UnityEngine {
 			p?.children.Add(this);
 		}
 
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
-		public Transform root => parentT == null ? this : parentT.root;
 		public Transform Find(string path) {
 			Transform t = this;
 			foreach (var part in path.Split('/')) {
@@ -69,14 +63,6 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulers), relativeTo);
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(x, y, z), relativeTo);
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
-		void Turn(Quaternion q, Space s) {
-			if (s == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
 	}
 }
