@@ -89,7 +89,9 @@ public class Runner {
 		if (go == null) {
 			throw new ArgumentException("no active object named " + name);
 		}
-		return go;
+		// A finger taps what lies on top: of the active siblings of that name, the last made
+		// (Double Deck's twin cards in one pile).
+		return Engine.objects.Last(g => g.name == go.name && g.transform.parent == go.transform.parent && g.activeInHierarchy);
 	}
 
 	// The screen as text: what the camera sees of the texts, the piles and the buttons.

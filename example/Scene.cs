@@ -194,7 +194,7 @@ public class Scene {
 		Button newGame = Btn("New Game", side, 5.3f, -4.2f, man, "newGame");
 		m.newGameButton = newGame.gameObject;
 		vegas.newGameBG = Sprite("New Game Background", newGame.gameObject);
-		vegas.newGameText = Text("New Game Text", newGame.gameObject, 0, 0, "New Game");
+		vegas.newGameText = Text("New Game Text", vegas.newGameBG.gameObject, 0, 0, "New Game");
 		vegas.newGameTextNormalColor = Color.black;
 		vegas.newGameBGResetColor = new Color(0.75f, 0.23f, 0.27f);
 
@@ -365,6 +365,7 @@ public class Scene {
 		Button google = Btn("Google Play", options, -2f, 0, man, "toggleGooglePlaySignIn");
 		Text("GooglePlayOptionText", google.gameObject, 4f, 0, "SIGN OUT");
 		Btn("Reset Tutorial", options, -2f, -1f, man, "resetTutorial");
+		Btn("Reset Vegas Tutorial", options, 2f, -1f, man, "resetTutorialVegas");
 		m.hackyQuitTransformFix = Btn("Quit", options, -2f, -2f, man, "showExitDialog").transform;
 		Btn("Back", options, -2f, -6f, man, "returnFromOptions");
 		GameObject volume = Obj("Volume", options, 0, -4f);
@@ -434,6 +435,7 @@ public class Scene {
 
 	void buildTutorials(SiegeManager m) {
 		GameObject man = managerObject;
+		int first = Engine.objects.Count;
 		GameObject root = Obj("Tutorials", GameObject.Find("Table"));
 		m.tutorialCards = step(root, "Tutorial Cards", "Tap top cards to make poker hands, then Cash In.");
 		m.tutorialTryIt = step(root, "Tutorial Try It", "Try it: find a hand on the table.");
@@ -444,6 +446,7 @@ public class Scene {
 		m.tutorialPilesClear = step(root, "Tutorial Piles Clear", "Clear every pile for the table bonus.");
 		m.tutorialCribbage = step(root, "Tutorial Fifteens", "Cards that add up to 15 score in Fifteens.");
 		m.tutorialComplete = step(root, "Tutorial Complete", "You're ready to play.");
+		m.tutorialTryIt.nextStep = m.tutorialComplete.gameObject;
 		m.tutorialGrit = step(root, "Tutorial True Grit", "True Grit unlocked: one bank, no resets.");
 		m.tutorialAlreadyPurchased = step(root, "Tutorial Already Purchased", "Already purchased.");
 		m.tutorialVegasOverview = step(root, "Tutorial Vegas Overview", "Vegas: bet, then clear piles to raise the multiplier.");
@@ -459,6 +462,12 @@ public class Scene {
 		m.tutorialVegasOverview2.onCompleteTarget = man;
 		m.tutorialVegasOverview2.onCompleteMethod = "completeTutorialVegas2";
 		m.tutorialVegasZero = step(root, "Tutorial Vegas Below Zero", "Your bank is below zero.");
+
+		// As in Unity, the steps have started before SiegeManager.Start can show one (an unlock at
+		// the start shows True Grit's): they go before the manager in the start order.
+		List<GameObject> steps = Engine.objects.GetRange(first, Engine.objects.Count - first);
+		Engine.objects.RemoveRange(first, steps.Count);
+		Engine.objects.InsertRange(Engine.objects.IndexOf(managerObject), steps);
 	}
 
 	TutorialStep step(GameObject root, string name, string text) {

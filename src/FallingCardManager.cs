@@ -76,7 +76,8 @@ public class FallingCardManager : MonoBehaviour {
 		paused = true;
 	}
 
+	// Low Motion keeps them still, since moveCameraUp unpauses on every return to the menu.
 	public void unpause() {
-		paused = false;
+		paused = manager.lowMotion;
 	}
 }

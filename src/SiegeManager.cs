@@ -609,9 +609,11 @@ public class SiegeManager : MonoBehaviour {
 
             if( lowMotion ) {
                 bonusCard.cards[0].revealInstant();
+                trashPile.cards.ForEach( card => card.revealInstant() );
             }
             else {
                 bonusCard.cards[0].revealFast();
+                trashPile.cards.ForEach( card => card.revealFast() );
             }
             // The saved state is deleted once restored, so a crash mid-game later cannot restore
             // the same table twice.
@@ -1669,6 +1671,7 @@ public class SiegeManager : MonoBehaviour {
             tutorialGrit.show();
 
             // Switches modeName to grit so saveVegasState writes grit's keys, then switches back.
+            var before = ( modeName, vegasManager.madeWager, vegasManager.currentWagerLevel, vegasManager.cashMultiplier, totalVegasSavings );
             modeName = "grit";
             vegasManager.madeWager = false;
             vegasManager.currentWagerLevel = 0;
@@ -1676,7 +1679,7 @@ public class SiegeManager : MonoBehaviour {
             totalVegasSavings = ObscuredPrefs.GetInt( "vegasStateTotalSavings_grit", 500 );
             saveVegasState();
             vegasManager.setupMainMenuText();
-            modeName = "single";
+            ( modeName, vegasManager.madeWager, vegasManager.currentWagerLevel, vegasManager.cashMultiplier, totalVegasSavings ) = before;
         }
     }
     public void showTutorialAlreadyPurchased() {

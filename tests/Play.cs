@@ -27,9 +27,9 @@ public class Play : IDisposable {
 
 	public string Show() => runner.Do("show");
 
-	// The first start's tutorial game: waits for the first tutorial and taps both steps away.
+	// The first start's tutorial game: waits for the first tutorial and taps its steps away.
 	public Play SkipIntro() {
-		Do("wait 4", "tap Tutorial Cards OK", "wait 2", "tap Tutorial Try It OK", "wait 2");
+		Do("wait 4", "tap Tutorial Cards OK", "wait 2", "tap Tutorial Try It OK", "wait 2", "tap Tutorial Complete OK", "wait 1");
 		return this;
 	}
 

@@ -107,11 +107,10 @@ public class SaveTests {
 		}
 	}
 
-	// The table as the screen shows it: score, piles, trash slots (the trash by its cards' faces).
+	// The table as the screen shows it: score, piles, the trash, trash slots.
 	static string[] Table(Play p) {
 		string[] lines = p.Show().Split('\n');
-		string trash = string.Join(" ", p.m.trashPile.cards.Select(c => c.def.Text + c.def.Symbol));
-		return lines.Where(l => l.StartsWith("Score") || l.StartsWith("Pile") || l.StartsWith("BonusCard")).Append("Trash: " + trash)
+		return lines.Where(l => l.StartsWith("Score") || l.StartsWith("Pile") || l.StartsWith("BonusCard") || l.StartsWith("Trash:"))
 			.Append(string.Join(", ", lines.Last(l => l.StartsWith("Buttons")).Split(", ").Where(b => b.StartsWith("Trash Slot")))).ToArray();
 	}
 }

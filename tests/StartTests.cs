@@ -34,6 +34,32 @@ public class StartTests {
 		Assert.Single(p.m.scoringHand.cards);
 	}
 
+	[Fact]
+	public void TheIntroTutorialEndsOnItsLastStepAndResetVegasTutorialShowsTheVegasOnesAgain() {
+		using Play p = new Play(3);
+		p.Do("wait 4", "tap Tutorial Cards OK", "wait 2", "tap Tutorial Try It OK", "wait 2");
+		Assert.Contains("Tutorial Complete Text", p.Show());
+		ObscuredPrefs.SetInt("totalClears_single", 3);
+		p.Do("tap Tutorial Complete OK", "wait 1");
+		p.ToMenu().Do("tap Vegas Mode", "wait 4", "tap Tutorial Vegas Overview OK", "wait 2",
+			"tap Tutorial Vegas Overview 2 OK", "wait 2", "tap Tutorial Vegas Hand Requirement OK", "wait 2");
+		p.EndWithoutHand().Do("wait 3", "tap Tutorial Trash Post OK", "tap Game Over Menu", "wait 2", "tap MenuOption - Options", "wait 1", "tap Reset Vegas Tutorial", "tap Back", "wait 1", "tap Vegas Mode", "wait 4");
+		Assert.Contains("Tutorial Vegas Overview Text", p.Show());
+	}
+
+	[Fact]
+	public void UnderLowMotionTheMenusFallingCardsStayStillAfterAGame() {
+		using Play p = Play.AtMenu();
+		p.Do("tap MenuOption - Options", "wait 1", "tap Low Motion", "tap Back", "wait 1", "tap Single Deck", "wait 4");
+		p.ToMenu();
+		Transform card = GameObject.Find("FallingCard 0").transform;
+		float y = card.localPosition.y;
+		p.Do("wait 1");
+		Assert.Equal(y, card.localPosition.y);
+		p.Do("tap MenuOption - Options", "wait 1", "tap Low Motion", "wait 1");
+		Assert.NotEqual(y, card.localPosition.y);
+	}
+
 	static string[] OptionValues(Play p) => p.Show().Split('\n').Where(l => l.Contains(" Value: ")).ToArray();
 
 	[Fact]

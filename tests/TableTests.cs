@@ -42,6 +42,16 @@ public class TableTests {
 	}
 
 	[Fact]
+	public void ATapOnACardNameTakesTheTopCardOverItsDoubleDeckTwinBeneath() {
+		using Play p = Play.AtMenu();
+		p.Do("tap Double Deck", "wait 4");
+		CardInfo top = p.Top(0);
+		p.m.piles[0].cards[^2].name = top.name;
+		p.Do("tap Pile 0/" + top.name);
+		Assert.Same(top, Assert.Single(p.m.scoringHand.cards));
+	}
+
+	[Fact]
 	public void APairScoresTenOrTwentyWithTheBonusSuitAndRevealsTheCardsBeneath() {
 		using Play p = new Play(3).SkipIntro();
 		Assert.DoesNotContain("Cash In", p.Show());
