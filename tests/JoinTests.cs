@@ -7,8 +7,8 @@ public class JoinTests {
 		using Play first = Play.AtMenu();
 		ObscuredPrefs.SetInt("totalClears_single", 3);
 		using Play p = first.Reopen();
-		p.Do("wait 1", "tap Vegas Mode", "wait 4", "tap Tutorial Vegas Overview OK", "wait 2",
-			"tap Tutorial Vegas Overview 2 OK", "wait 2", "tap Tutorial Vegas Hand Requirement OK", "wait 2");
+		p.Do("wait 1", "tap Vegas Mode");
+		p.SkipVegasTutorial();
 		Assert.Equal(450, (int)p.m.totalVegasSavings);
 		Assert.Contains("New Game Text: <size=64%>Watch an Ad to Reset Vegas Winnings to $500", p.Show());
 		p.Do("tap New Game", "wait 1");

@@ -4,8 +4,6 @@ using Xunit;
 
 // The betting modes' unlocks and True Grit's single bank.
 public class ModeTests {
-	static readonly string[] vegasTutorial = { "wait 4", "tap Tutorial Vegas Overview OK", "wait 2", "tap Tutorial Vegas Overview 2 OK", "wait 2", "tap Tutorial Vegas Hand Requirement OK", "wait 2" };
-
 	[Fact]
 	public void ThreeClearsUnlockVegasAndAVegasBestOf800UnlocksTrueGritAtAGameEndOrAtAStart() {
 		{
@@ -20,7 +18,7 @@ public class ModeTests {
 			Assert.DoesNotContain("True Grit Mode Stats", unlocked);
 			// The first bet ($50) takes the bank to $800, a Vegas best that unlocks True Grit at the game's end.
 			p.Do("tap Vegas Mode");
-			p.Do(vegasTutorial);
+			p.SkipVegasTutorial();
 			string over = p.EndWithoutHand().Do("wait 3", "tap Game Over Advance", "tap Game Over Advance", "tap Game Over Advance", "tap Game Over Advance", "show");
 			Assert.Contains("GO_totalClearText: Total Bank: <#94B77B>$800\n", over);
 			Assert.Contains("Tutorial True Grit Text", over);
@@ -53,7 +51,7 @@ public class ModeTests {
 		PlayerPrefs.SetInt("doneTutorialGrit", 1);
 		using Play p = first.Reopen(3);
 		p.Do("wait 1", "tap True Grit Mode");
-		p.Do(vegasTutorial);
+		p.SkipVegasTutorial();
 		string table = p.Do("tap New Game", "wait 1", "show");
 		Assert.Contains("Mode: GRIT\n", table);
 		Assert.Contains("Best: $0\n", table);

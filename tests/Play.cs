@@ -33,6 +33,12 @@ public class Play : IDisposable {
 		return this;
 	}
 
+	// A new Vegas game's first tutorial chain, whose second step places the first bet.
+	public Play SkipVegasTutorial() {
+		Do("wait 4", "tap Tutorial Vegas Overview OK", "wait 2", "tap Tutorial Vegas Overview 2 OK", "wait 2", "tap Tutorial Vegas Hand Requirement OK", "wait 2");
+		return this;
+	}
+
 	// From a table to the main menu through the pause menu.
 	public Play ToMenu() {
 		Do("tap Menu", "wait 1", "tap Main Menu", "wait 2");

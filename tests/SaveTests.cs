@@ -68,8 +68,8 @@ public class SaveTests {
 		using Play first = Play.AtMenu(3);
 		ObscuredPrefs.SetInt("totalClears_single", 3);
 		using Play p = first.Reopen(3);
-		p.Do("wait 1", "tap Vegas Mode", "wait 5", "tap Tutorial Vegas Overview OK", "wait 2", "tap Tutorial Vegas Overview 2 OK", "wait 2",
-			"tap Tutorial Vegas Hand Requirement OK", "wait 2");
+		p.Do("wait 1", "tap Vegas Mode", "wait 1");
+		p.SkipVegasTutorial();
 		Assert.Contains("Best: $450", p.Show());
 		// Pile 5 (row 1, multiplier +0.25) cleared by five $3 hands: $15 x 0.25 = $3 won.
 		string bonus = "CDHS"[p.m.bonusSuit] + "";

@@ -41,9 +41,8 @@ public class StartTests {
 		Assert.Contains("Tutorial Complete Text", p.Show());
 		ObscuredPrefs.SetInt("totalClears_single", 3);
 		p.Do("tap Tutorial Complete OK", "wait 1");
-		p.ToMenu().Do("tap Vegas Mode", "wait 4", "tap Tutorial Vegas Overview OK", "wait 2",
-			"tap Tutorial Vegas Overview 2 OK", "wait 2", "tap Tutorial Vegas Hand Requirement OK", "wait 2");
-		p.EndWithoutHand().Do("wait 3", "tap Tutorial Trash Post OK", "tap Game Over Menu", "wait 2", "tap MenuOption - Options", "wait 1", "tap Reset Vegas Tutorial", "tap Back", "wait 1", "tap Vegas Mode", "wait 4");
+		p.ToMenu().Do("tap Vegas Mode");
+		p.SkipVegasTutorial().EndWithoutHand().Do("wait 3", "tap Tutorial Trash Post OK", "tap Game Over Menu", "wait 2", "tap MenuOption - Options", "wait 1", "tap Reset Vegas Tutorial", "tap Back", "wait 1", "tap Vegas Mode", "wait 4");
 		Assert.Contains("Tutorial Vegas Overview Text", p.Show());
 	}
 

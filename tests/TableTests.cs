@@ -173,8 +173,8 @@ public class TableTests {
 	public void VegasPaysDollarsOnlyWithTheBonusSuitAndAnEmptiedPileRaisesTheMultiplier() {
 		using Play p = new Play(3).SkipIntro();
 		ObscuredPrefs.SetInt("totalClears_single", 3);
-		p.ToMenu().Do("tap Vegas Mode", "wait 4", "tap Tutorial Vegas Overview OK", "wait 2",
-			"tap Tutorial Vegas Overview 2 OK", "wait 2", "tap Tutorial Vegas Hand Requirement OK", "wait 2");
+		p.ToMenu().Do("tap Vegas Mode");
+		p.SkipVegasTutorial();
 		Assert.Contains("Multiplier: <#BE3A46>x0\n", p.Show());
 		Pair(p, 5, 4, Suit(p, 0), Suit(p, 1));
 		Assert.Equal("Pair - <#94B77B>$1", p.m.txt_hand.text);
