@@ -100,10 +100,11 @@ public class Scene {
 		managerObject.tag = "manager";
 		managerObject.SetActive(false);
 		GameObject man = managerObject;
+		// The controller starts before the manager, whose Start may mark a True Grit run as over.
+		VegasModeController vegas = man.AddComponent<VegasModeController>();
 		SiegeManager m = manager = man.AddComponent<SiegeManager>();
 		AdHandler ads = man.AddComponent<AdHandler>();
 		iCloudHandler cloud = man.AddComponent<iCloudHandler>();
-		VegasModeController vegas = man.AddComponent<VegasModeController>();
 		AchievementHandler achievements = man.AddComponent<AchievementHandler>();
 		UnlockManager unlock = man.AddComponent<UnlockManager>();
 		ads.manager = m;

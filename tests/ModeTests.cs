@@ -61,5 +61,8 @@ public class ModeTests {
 		string menu = p.Do("tap Play Again", "wait 2", "show");
 		Assert.Contains("True Grit Title: <#383838><s>True Grit Mode</s>", menu);
 		Assert.Contains("Vegas Bank: Current Bank: <#94B77B>$700", menu);
+		// After a restart the menu still shows the run as over.
+		using Play after = p.Reopen(3);
+		Assert.Contains("True Grit Bank: Final Bank: ", after.Do("wait 1", "show"));
 	}
 }
