@@ -328,6 +328,7 @@ public class SiegeManager : MonoBehaviour {
             tryAgainTarget = newGameSingle;
             txt_mode.text = "SINGLE";
             init();
+            inited = true;
             clearOldGame();
             newGameSingle();
         }
@@ -1685,6 +1686,7 @@ public class SiegeManager : MonoBehaviour {
     public void showTutorialAlreadyPurchased() {
         if( !doneTutorialAlreadyPurchased ) {
             PlayerPrefs.SetInt( "doneTutorialAlreadyPurchased", 1 );
+            doneTutorialAlreadyPurchased = true;
             tutorialAlreadyPurchased.show();
         }
     }

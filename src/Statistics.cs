@@ -39,9 +39,7 @@ public class Statistics : MonoBehaviour {
             else
             {
                 tx_score_rank.text = "loading";
-                // The last two arguments are false here but true in the other branch, so ranks for
-                // these two modes are requested with different options.
-                PlayGameServices.loadScoresForLeaderboard(manager.getLeaderboardID(modeName, "Score"), GPGLeaderboardTimeScope.AllTime, false, false);
+                PlayGameServices.loadScoresForLeaderboard(manager.getLeaderboardID(modeName, "Score"), GPGLeaderboardTimeScope.AllTime, true, true);
             }
 
             tx_time.text = "$"+ObscuredPrefs.GetInt("biggestWin_"+modeName, 0).ToCommaString();
@@ -53,7 +51,7 @@ public class Statistics : MonoBehaviour {
             {
                 // Unlike the other two requests, this branch never sets tx_time_rank to "loading",
                 // so it keeps its old text until a result arrives.
-                PlayGameServices.loadScoresForLeaderboard(manager.getLeaderboardID(modeName, "Time"), GPGLeaderboardTimeScope.AllTime, false , false);
+                PlayGameServices.loadScoresForLeaderboard(manager.getLeaderboardID(modeName, "Time"), GPGLeaderboardTimeScope.AllTime, true , true);
             }
 
             tx_clears.text = "$"+ObscuredPrefs.GetInt("lifetimeWins_"+modeName, 0).ToCommaString();
@@ -64,7 +62,7 @@ public class Statistics : MonoBehaviour {
             else
             {
                 tx_clears_rank.text = "loading";
-                PlayGameServices.loadScoresForLeaderboard(manager.getLeaderboardID(modeName, "Clears"), GPGLeaderboardTimeScope.AllTime, false , false);
+                PlayGameServices.loadScoresForLeaderboard(manager.getLeaderboardID(modeName, "Clears"), GPGLeaderboardTimeScope.AllTime, true , true);
             }
         }
         else
@@ -164,9 +162,9 @@ public class Statistics : MonoBehaviour {
                     // With no stored rank the default is -1, so the first real rank shows as a
                     // gain of rank + 1.
                     int lastRank = ObscuredPrefs.GetInt("Score_LastGCRank_" + modeName, -1);
-                    // A positive change means the rank number went up, which is shown in green as
-                    // "+".
-                    int change = rank - lastRank;
+                    // A smaller rank number is better, so rising from 5th to 3rd shows in green as
+                    // "+2"; with no earlier rank (0 or below) the new rank counts as the gain.
+                    int change = lastRank > 0 ? lastRank - rank : rank - lastRank;
                     if (change > 0)
                     {
                         changed = "<size=70%><#94B77B>(+" + change + ")</color>";
@@ -197,7 +195,7 @@ public class Statistics : MonoBehaviour {
                 {
                     string changed = string.Empty;
                     int lastRank = ObscuredPrefs.GetInt("Time_LastGCRank_" + modeName, -1);
-                    int change = rank - lastRank;
+                    int change = lastRank > 0 ? lastRank - rank : rank - lastRank;
                     if (change > 0)
                     {
                         changed = "<size=70%><#94B77B>(+" + change + ")</color>";
@@ -224,7 +222,7 @@ public class Statistics : MonoBehaviour {
                 {
                     string changed = string.Empty;
                     int lastRank = ObscuredPrefs.GetInt("Clears_LastGCRank_" + modeName, -1);
-                    int change = rank - lastRank;
+                    int change = lastRank > 0 ? lastRank - rank : rank - lastRank;
                     if (change > 0)
                     {
                         changed = "<size=70%><#94B77B>(+" + change + ")</color>";
@@ -259,6 +257,9 @@ public class Statistics : MonoBehaviour {
         foreach (var score in scores)
         {
             Debug.Log("[Zalmevel] Leaderboard " + manager.getLeaderboardNameFromID(score.leaderboardId) + "  " + score.leaderboardId + " rank: " + score.formattedRank + " : " + score.formattedScore);
+            // A player-centred window also holds the neighbours; only the player's own entry counts.
+            if (score.playerId != PlayGameServices.getLocalPlayerInfo().playerId)
+                continue;
             int rank = (int)score.rank;
 
             string leaderboardName = manager.getLeaderboardNameFromID(score.leaderboardId);
@@ -270,7 +271,7 @@ public class Statistics : MonoBehaviour {
                     // The default here is 0, not -1 as in OnPlayerScoreLoaded, so a first rank of
                     // 5 shows "(+5)".
                     int lastRank = ObscuredPrefs.GetInt("Score_LastGCRank_" + modeName, 0);
-                    int change = rank - lastRank;
+                    int change = lastRank > 0 ? lastRank - rank : rank - lastRank;
                     if (change > 0)
                     {
                         changed = "<size=70%><#94B77B>(+" + change + ")</color>";
@@ -297,7 +298,7 @@ public class Statistics : MonoBehaviour {
                 {
                     string changed = string.Empty;
                     int lastRank = ObscuredPrefs.GetInt("Time_LastGCRank_" + modeName, 0);
-                    int change = rank - lastRank;
+                    int change = lastRank > 0 ? lastRank - rank : rank - lastRank;
                     if (change > 0)
                     {
                         changed = "<size=70%><#94B77B>(+" + change + ")</color>";
@@ -324,7 +325,7 @@ public class Statistics : MonoBehaviour {
                 {
                     string changed = string.Empty;
                     int lastRank = ObscuredPrefs.GetInt("Clears_LastGCRank_" + modeName, 0);
-                    int change = rank - lastRank;
+                    int change = lastRank > 0 ? lastRank - rank : rank - lastRank;
                     if (change > 0)
                     {
                         changed = "<size=70%><#94B77B>(+" + change + ")</color>";
@@ -351,6 +352,9 @@ public class Statistics : MonoBehaviour {
     private void onLoadScoresFailure(string leaderboardId, string error)
     {
         Debug.Log("[Zalmevel] Could not load leaderboard " + leaderboardId + ": " + error);
+        string leaderboardName = manager.getLeaderboardNameFromID(leaderboardId);
+        TMPro.TextMeshPro rankText = leaderboardName.Contains("Score") ? tx_score_rank : leaderboardName.Contains("Time") ? tx_time_rank : tx_clears_rank;
+        rankText.text = "rank unavailable";
     }
 
     /// <summary>

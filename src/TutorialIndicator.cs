@@ -46,14 +46,14 @@ public class TutorialIndicator : MonoBehaviour {
 
 	public void killWiggle()
 	{
+		LeanTween.cancel(this.gameObject);
 		this.transform.localPosition = this.transform.localPosition.MoveYTo(initialY);
 	}
 
 	public void wiggle( int delay = 0)
 	{
 		killWiggle();
-		// Loops forever through wiggleAgain; setActive(false) only resets the position and does
-		// not cancel this tween.
+		// Loops through wiggleAgain until killWiggle cancels it.
 		LeanTween.moveLocalY(this.gameObject, initialY+0.05f, 2f).setDelay(delay).setEase(curve).setOnComplete(wiggleAgain);
 	}
 

@@ -105,8 +105,9 @@ public class iCloudHandler : MonoBehaviour
             // -9999999 marks "no savings stored yet", so an empty value is never uploaded over
             // real cloud data.
             m.totalSavings = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("vegasStateTotalSavings_" + modeName, -9999999);
-            // Local clock ticks; comparisons across devices depend on their clocks agreeing.
-            m.lastSaveTicks = System.DateTime.Now.Ticks;
+            // The ticks of the local save (local clock ticks), not of this upload, so a newer
+            // save on another device still wins; comparisons depend on the clocks agreeing.
+            m.lastSaveTicks = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetLong("vegasSaveTicks_" + modeName, 0);
 
             if(m.totalSavings != -9999999)
                 iCloudManager.instance.setData(modeName + "Savings", PlayerPrefsSerializer.EncodeToBytes(m));

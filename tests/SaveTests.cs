@@ -107,6 +107,35 @@ public class SaveTests {
 		}
 	}
 
+	[Fact]
+	public void AVegasBankSavedLaterOnAnotherDeviceOutlastsTheSyncOfAnOlderOne() {
+		string root = Path.Combine(Path.GetTempPath(), "solitaire-banks-" + Guid.NewGuid().ToString("N")), cloud = Path.Combine(root, "cloud");
+		long now = DateTime.Now.Ticks;
+		try {
+			// Device a saved $100 two days ago; device b saved $200 a day ago and has not synced since.
+			string a = Bank(root, "a", 100, now - 2 * TimeSpan.TicksPerDay), b = Bank(root, "b", 200, now - TimeSpan.TicksPerDay);
+			using (Play first = new Play(3, a, cloud)) {
+				first.Do("wait 1");
+			}
+			using (Play second = new Play(5, b, cloud)) {
+				Assert.Contains("Vegas Bank: Current Bank: <#94B77B>$200", second.Do("wait 1", "show"));
+			}
+			using Play again = new Play(3, a, cloud);
+			Assert.Contains("Vegas Bank: Current Bank: <#94B77B>$200", again.Do("wait 1", "show"));
+		}
+		finally {
+			Directory.Delete(root, true);
+		}
+	}
+
+	// A device's data folder holding a Vegas bank saved at the given ticks (and Vegas unlocked).
+	static string Bank(string root, string device, int bank, long ticks) {
+		string dir = Path.Combine(root, device);
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.txt"), "i\tdoneTutorialCards\t1\ni\ttotalClears_single\t3\ni\tvegasStateTotalSavings_vegas\t" + bank + "\ns\tvegasSaveTicks_vegas\t" + ticks + "\n");
+		return dir;
+	}
+
 	// The table as the screen shows it: score, piles, the trash, trash slots.
 	static string[] Table(Play p) {
 		string[] lines = p.Show().Split('\n');

@@ -129,6 +129,8 @@ public class StartTests {
 		using Play first = Play.AtMenu();
 		first.Do("tap MenuOption - Options", "wait 1", "tap Google Play", "wait 1");
 		Assert.Contains("GooglePlayOptionText: SIGN IN", first.Show());
+		// The last rank shown was 3rd; rising to 1st is a gain of two.
+		ObscuredPrefs.SetInt("Score_LastGCRank_single", 3);
 
 		using Play later = first.Reopen();
 		later.Do("wait 1", "tap MenuOption - Options", "wait 1");
@@ -137,7 +139,7 @@ public class StartTests {
 		Assert.Contains("GooglePlayOptionText: SIGN OUT", later.Show());
 		later.Do("tap Back", "wait 1", "tap Single Deck Stats", "wait 1");
 		string stats = later.Show();
-		Assert.Contains("Single Deck Score Rank: 1st", stats);
+		Assert.Contains("Single Deck Score Rank: 1st<size=70%><#94B77B>(+2)</color> amongst friends", stats);
 		Assert.Contains("Single Deck Time Rank: 1st", stats);
 		Assert.Contains("Single Deck Clears Rank: 1st", stats);
 	}

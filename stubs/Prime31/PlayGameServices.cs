@@ -8,8 +8,12 @@ namespace Prime31 {
 	public enum GPGToastPlacement { Top }
 
 	public class GPGScore {
-		public string leaderboardId, formattedRank, formattedScore;
+		public string leaderboardId, formattedRank, formattedScore, playerId;
 		public long rank, value;
+	}
+
+	public class GPGPlayerInfo {
+		public string playerId;
 	}
 
 	public static class GPGManager {
@@ -59,6 +63,8 @@ namespace Prime31 {
 
 		public static void signOut() { signedIn = false; }
 
+		public static GPGPlayerInfo getLocalPlayerInfo() => new GPGPlayerInfo { playerId = player };
+
 		public static void submitScore(string leaderboardId, long score, string metadata) {
 			if (!signedIn) {
 				Engine.Later(() => GPGManager.submitFailed(leaderboardId, "not signed in"));
@@ -82,7 +88,7 @@ namespace Prime31 {
 				}
 				var scores = new List<GPGScore>();
 				if (best.TryGetValue(leaderboardId, out long s))
-					scores.Add(new GPGScore { leaderboardId = leaderboardId, rank = 1, formattedRank = "1", value = s, formattedScore = s.ToString() });
+					scores.Add(new GPGScore { leaderboardId = leaderboardId, playerId = player, rank = 1, formattedRank = "1", value = s, formattedScore = s.ToString() });
 				GPGManager.loaded(scores);
 			});
 		}
