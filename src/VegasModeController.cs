@@ -122,10 +122,10 @@ public class VegasModeController : MonoBehaviour
 		reset();
 		// Nine wager levels. Each row of rowClearBonus, wagerCosts and wagerRequirements is
 		// indexed by currentWagerLevel, so all three must keep the same length.
-		int num = 9;
+		int numLevels = 9;
 		// Columns 0 to 2 feed the fifties, onehundreds and onefifties labels. Column 3 is the
 		// clear bonus shown in betBonus.
-		rowClearBonus = new ObscuredFloat[num, 4];
+		rowClearBonus = new ObscuredFloat[numLevels, 4];
 		rowClearBonus[0, 0] = 0f;
 		rowClearBonus[0, 1] = 0.25f;
 		rowClearBonus[0, 2] = 0.5f;
@@ -162,7 +162,7 @@ public class VegasModeController : MonoBehaviour
 		rowClearBonus[8, 1] = 260f;
 		rowClearBonus[8, 2] = 1000f;
 		rowClearBonus[8, 3] = 6500f;
-		wagerCosts = new ObscuredInt[num];
+		wagerCosts = new ObscuredInt[numLevels];
 		wagerCosts[0] = 50;
 		wagerCosts[1] = 100;
 		wagerCosts[2] = 200;
@@ -172,7 +172,7 @@ public class VegasModeController : MonoBehaviour
 		wagerCosts[6] = 25000;
 		wagerCosts[7] = 50000;
 		wagerCosts[8] = 100000;
-		wagerRequirements = new ObscuredInt[num];
+		wagerRequirements = new ObscuredInt[numLevels];
 		// The first three levels need a bank of at least -100000, so in practice they are open
 		// even to a player in debt.
 		wagerRequirements[0] = -100000;
@@ -192,77 +192,75 @@ public class VegasModeController : MonoBehaviour
 	{
 		if (content.activeSelf)
 		{
-			string empty = string.Empty;
+			string color = string.Empty;
 			// The multiplier colour runs red below 1, grey at exactly 1, green above 1 up to 3,
 			// and the default text colour above 3.
 			if (cashMultiplier < 1f)
 			{
-				empty = "<#BE3A46>";
+				color = "<#BE3A46>";
 			}
 			else if (cashMultiplier == 1f)
 			{
-				empty = "<#aaaaaa>";
+				color = "<#aaaaaa>";
 			}
 			else if (cashMultiplier > 3f)
 			{
-				empty = string.Empty;
+				color = string.Empty;
 			}
 			else
 			{
-				empty = "<#94B77B>";
+				color = "<#94B77B>";
 			}
-			clearBonus.text = empty + "x" + ((float)cashMultiplier).ToCommaStringDecimal();
+			clearBonus.text = color + "x" + ((float)cashMultiplier).ToCommaStringDecimal();
 		}
 	}
 
 	public void setupMainMenuText()
 	{
 		// A missing save counts as a starting bank of 500 in both modes.
-		int @int = ObscuredPrefs.GetInt("vegasStateTotalSavings_vegas", 500);
-		int int2 = ObscuredPrefs.GetInt("vegasStateTotalSavings_grit", 500);
-		int int3 = ObscuredPrefs.GetInt("highscore_vegas");
-		int int4 = ObscuredPrefs.GetInt("highscore_grit");
+		int vegasBank = ObscuredPrefs.GetInt("vegasStateTotalSavings_vegas", 500);
+		int gritBank = ObscuredPrefs.GetInt("vegasStateTotalSavings_grit", 500);
+		int vegasBest = ObscuredPrefs.GetInt("highscore_vegas");
+		int gritBest = ObscuredPrefs.GetInt("highscore_grit");
 		// Once updateTeaserText has marked the grit run as over, its final-bank text is kept and
 		// not overwritten here.
 		if (!gritDead)
 		{
-			if (int2 > 0)
+			if (gritBank > 0)
 			{
-				tx_MainMenuCurrentBankGrit.text = "Current Bank: <#94B77B>$" + int2.ToCommaString();
+				tx_MainMenuCurrentBankGrit.text = "Current Bank: <#94B77B>$" + gritBank.ToCommaString();
 			}
-			else if (int2 == 0)
+			else if (gritBank == 0)
 			{
-				tx_MainMenuCurrentBankGrit.text = "Current Bank: <#393939>$" + int2.ToCommaString();
+				tx_MainMenuCurrentBankGrit.text = "Current Bank: <#393939>$" + gritBank.ToCommaString();
 			}
 			else
 			{
 				// A negative bank is shown as its magnitude after a "-$" prefix. For example, -250
 				// shows as "-$250".
-				tx_MainMenuCurrentBankGrit.text = "Current Bank: <#5b0e15>-$" + (int2 * -1).ToCommaString();
+				tx_MainMenuCurrentBankGrit.text = "Current Bank: <#5b0e15>-$" + (gritBank * -1).ToCommaString();
 			}
 		}
-		if (@int > 0)
+		if (vegasBank > 0)
 		{
-			tx_MainMenuCurrentBank.text = "Current Bank: <#94B77B>$" + @int.ToCommaString();
+			tx_MainMenuCurrentBank.text = "Current Bank: <#94B77B>$" + vegasBank.ToCommaString();
 		}
-		else if (@int == 0)
+		else if (vegasBank == 0)
 		{
-			tx_MainMenuCurrentBank.text = "Current Bank: <#393939>$" + @int.ToCommaString();
+			tx_MainMenuCurrentBank.text = "Current Bank: <#393939>$" + vegasBank.ToCommaString();
 		}
 		else
 		{
-			tx_MainMenuCurrentBank.text = "Current Bank: <#BE3A46>-$" + (@int * -1).ToCommaString();
+			tx_MainMenuCurrentBank.text = "Current Bank: <#BE3A46>-$" + (vegasBank * -1).ToCommaString();
 		}
 		// The "Best" suffix is only added once a positive high score exists.
-		if (int3 > 0)
+		if (vegasBest > 0)
 		{
-			string text = tx_MainMenuCurrentBank.text;
-			tx_MainMenuCurrentBank.text = text + "</color>  <#aaaaaa>/</color>  Best: <#94B77B>$" + int3.ToCommaString();
+			tx_MainMenuCurrentBank.text += "</color>  <#aaaaaa>/</color>  Best: <#94B77B>$" + vegasBest.ToCommaString();
 		}
-		if (int4 > 0)
+		if (gritBest > 0)
 		{
-			string text = tx_MainMenuCurrentBankGrit.text;
-			tx_MainMenuCurrentBankGrit.text = text + "</color>  <#aaaaaa>/</color>  Best: <#94B77B>$" + int4.ToCommaString();
+			tx_MainMenuCurrentBankGrit.text += "</color>  <#aaaaaa>/</color>  Best: <#94B77B>$" + gritBest.ToCommaString();
 		}
 	}
 
@@ -284,30 +282,30 @@ public class VegasModeController : MonoBehaviour
 		{
 			fifties[i].text = "+50";
 		}
-		for (int j = 0; j < onehundreds.Length; j++)
+		for (int i = 0; i < onehundreds.Length; i++)
 		{
-			onehundreds[j].text = "+100";
+			onehundreds[i].text = "+100";
 		}
-		for (int k = 0; k < onefifties.Length; k++)
+		for (int i = 0; i < onefifties.Length; i++)
 		{
-			onefifties[k].text = "+150";
+			onefifties[i].text = "+150";
 		}
-		for (int l = 0; l < bonuses.Length; l++)
+		for (int i = 0; i < bonuses.Length; i++)
 		{
-			bonuses[l].scoreLocation = scoreBox;
+			bonuses[i].scoreLocation = scoreBox;
 		}
 		hideBetWindow();
 		// Piles go back to dynamic spacing; setupVegas fixes them at -1 while the betting modes
 		// are active.
-		for (int m = 0; m < manager.piles.Length; m++)
+		for (int i = 0; i < manager.piles.Length; i++)
 		{
-			manager.piles[m].dynamicSpacing = true;
+			manager.piles[i].dynamicSpacing = true;
 		}
 	}
 
 	public void updateTeaserText()
 	{
-		int @int = ObscuredPrefs.GetInt("highscore_vegas");
+		int vegasBest = ObscuredPrefs.GetInt("highscore_vegas");
 		// Vegas mode unlocks after 3 single-deck clears. Checking that the teaser is still active
 		// makes the -2 push-down run only once per teaser state.
 		if (ObscuredPrefs.GetInt("totalClears_single") >= 3 && VegasModeTeaser.activeSelf)
@@ -321,9 +319,9 @@ public class VegasModeController : MonoBehaviour
 			}
 			// Clearing setup makes each statistics view rebuild, so it picks up the newly shown
 			// mode.
-			for (int j = 0; j < manager.statistics.Length; j++)
+			for (int i = 0; i < manager.statistics.Length; i++)
 			{
-				manager.statistics[j].setup = false;
+				manager.statistics[i].setup = false;
 			}
 			// The persisted flag makes the unlock notification appear only once across sessions.
 			if (ObscuredPrefs.GetInt("showedVegasNotification") == 0)
@@ -335,21 +333,21 @@ public class VegasModeController : MonoBehaviour
 		}
 		else
 		{
-			int int2 = ObscuredPrefs.GetInt("totalClears_single");
-			Debug.Log(int2);
+			int singleClears = ObscuredPrefs.GetInt("totalClears_single");
+			Debug.Log(singleClears);
 			// Handles singular versus plural: with 2 clears the text reads "Get 1 more Clear".
-			if (int2 == 2)
+			if (singleClears == 2)
 			{
-				vegasTeaser.text = "Get " + (3 - int2) + " more Clear in Single Deck to Unlock<#ffffff><b> Vegas Mode";
+				vegasTeaser.text = "Get " + (3 - singleClears) + " more Clear in Single Deck to Unlock<#ffffff><b> Vegas Mode";
 			}
 			else
 			{
-				vegasTeaser.text = "Get " + (3 - int2) + " more Clears in Single Deck to Unlock<#ffffff><b> Vegas Mode";
+				vegasTeaser.text = "Get " + (3 - singleClears) + " more Clears in Single Deck to Unlock<#ffffff><b> Vegas Mode";
 			}
 		}
 		// True Grit unlocks at a Vegas best of 800 or more, and only after Vegas mode itself is
 		// unlocked.
-		if (@int >= 800 && TrueGritTeaser.activeSelf && !VegasModeTeaser.activeSelf)
+		if (vegasBest >= 800 && TrueGritTeaser.activeSelf && !VegasModeTeaser.activeSelf)
 		{
 			if (ObscuredPrefs.GetInt("showedGritNotification") == 0)
 			{
@@ -359,42 +357,39 @@ public class VegasModeController : MonoBehaviour
 			}
 			TrueGritTeaser.SetActive(false);
 			TrueGritMode.SetActive(true);
-			for (int k = 0; k < pushDownForTrueGritMode.Length; k++)
+			for (int i = 0; i < pushDownForTrueGritMode.Length; i++)
 			{
-				pushDownForTrueGritMode[k].transform.localPosition = pushDownForTrueGritMode[k].transform.localPosition.AddYTo(-0.5f);
+				pushDownForTrueGritMode[i].transform.localPosition = pushDownForTrueGritMode[i].transform.localPosition.AddYTo(-0.5f);
 			}
 			manager.showTutorialGrit();
-			for (int l = 0; l < manager.statistics.Length; l++)
+			for (int i = 0; i < manager.statistics.Length; i++)
 			{
-				manager.statistics[l].setup = false;
+				manager.statistics[i].setup = false;
 			}
 		}
 		if (!TrueGritTeaser.activeSelf)
 		{
-			int int3 = ObscuredPrefs.GetInt("vegasStateTotalSavings_grit", 500);
-			int int4 = ObscuredPrefs.GetInt("savestate_grit");
-			int int5 = ObscuredPrefs.GetInt("vegasStateExists_grit");
-			bool flag = false;
+			int gritBank = ObscuredPrefs.GetInt("vegasStateTotalSavings_grit", 500);
+			int gritSaved = ObscuredPrefs.GetInt("savestate_grit");
+			int gritVegasStateExists = ObscuredPrefs.GetInt("vegasStateExists_grit");
+			bool gritMadeWager = false;
 			// A saved grit game is loaded only to learn whether a wager was already placed in it.
-			if (int5 == 1)
+			if (gritVegasStateExists == 1)
 			{
-				GameStateVegasAdditional gameStateVegasAdditional = null;
-				gameStateVegasAdditional = PlayerPrefsSerializer.Load<GameStateVegasAdditional>("savestateDataVegas_grit") as GameStateVegasAdditional;
-				flag = gameStateVegasAdditional.madeWager;
+				gritMadeWager = PlayerPrefsSerializer.Load<GameStateVegasAdditional>("savestateDataVegas_grit").madeWager;
 			}
 			// Grit is over when the bank is at or below 0 and there is either no saved game or a
 			// saved game without a wager. A placed wager can still pay out, so it keeps the mode
 			// alive.
-			if (int3 <= 0 && (int4 == 0 || (int4 == 1 && !flag)))
+			if (gritBank <= 0 && (gritSaved == 0 || (gritSaved == 1 && !gritMadeWager)))
 			{
 				gritModeNameText.text = "<#383838><s>True Grit Mode</s>";
 				gritModeButton.behaveLikeButton = false;
 				gritModeButton.enabled = false;
 				gritDead = true;
-				tx_MainMenuCurrentBankGrit.text = "Final Bank: <#5b0e15>-$" + int3 * -1;
-				int @int2 = ObscuredPrefs.GetInt("highscore_grit");
-				string text = tx_MainMenuCurrentBankGrit.text;
-				tx_MainMenuCurrentBankGrit.text = text + "</color>  <#aaaaaa>/</color>  Best: <#94B77B>$" + @int2.ToCommaString();
+				tx_MainMenuCurrentBankGrit.text = "Final Bank: <#5b0e15>-$" + gritBank * -1;
+				int gritBest = ObscuredPrefs.GetInt("highscore_grit");
+				tx_MainMenuCurrentBankGrit.text += "</color>  <#aaaaaa>/</color>  Best: <#94B77B>$" + gritBest.ToCommaString();
 			}
 		}
 		// The menu height depends on the platform, on whether a game is running, and on how many
@@ -482,9 +477,9 @@ public class VegasModeController : MonoBehaviour
 		{
 			newGameBG.gameObject.SetActive(true);
 		}
-		for (int j = 0; j < bonuses.Length; j++)
+		for (int i = 0; i < bonuses.Length; i++)
 		{
-			bonuses[j].scoreLocation = multiplierBox;
+			bonuses[i].scoreLocation = multiplierBox;
 		}
 		// Level 1 is the starting wager shown when the betting view opens.
 		currentWagerLevel = 1;
@@ -523,7 +518,7 @@ public class VegasModeController : MonoBehaviour
 
 	public void addToMultiplier(float value)
 	{
-		cashMultiplier = (float)cashMultiplier + value;
+		cashMultiplier = cashMultiplier + value;
 	}
 
 	public void showBetWindow()
@@ -546,7 +541,7 @@ public class VegasModeController : MonoBehaviour
 			betWindow.transform.localPosition = betWindow.transform.localPosition.MoveYTo(-3f);
 			LeanTween.cancel(betWindow);
 			// The pile values slide in only after the window tween finishes.
-			LeanTween.moveLocalY(betWindow, betWindowY, 0.5f).setEase(LeanTweenType.easeOutCirc).setOnComplete((Action)showPileValues);
+			LeanTween.moveLocalY(betWindow, betWindowY, 0.5f).setEase(LeanTweenType.easeOutCirc).setOnComplete(showPileValues);
 			betWindow.SetActive(true);
 		}
 	}
@@ -555,7 +550,7 @@ public class VegasModeController : MonoBehaviour
 	{
 		for (int i = 0; i < wagerInfo.Length; i++)
 		{
-			wagerInfo[i].animationDelay = 0.02f + (float)i * 0.05f;
+			wagerInfo[i].animationDelay = 0.02f + i * 0.05f;
 			wagerInfo[i].moveIn();
 		}
 	}
@@ -569,11 +564,11 @@ public class VegasModeController : MonoBehaviour
 		{
 			// With 9 entries the delays run from 0 to 0.4 seconds. The window's 0.4-second delay
 			// below lets the last entry start leaving before the window moves.
-			wagerInfo[i].animationDelay = (float)i * 0.05f;
+			wagerInfo[i].animationDelay = i * 0.05f;
 			wagerInfo[i].moveOut();
 		}
 		LeanTween.moveLocalY(betWindow, -3f, 0.5f).setDelay(0.4f).setEase(LeanTweenType.easeOutCirc)
-			.setOnComplete((Action)hideBetWindowComplete);
+			.setOnComplete(hideBetWindowComplete);
 	}
 
 	public void hideBetWindowComplete()
@@ -604,8 +599,8 @@ public class VegasModeController : MonoBehaviour
 	{
 		// The stake is taken from the bank immediately. The bank may go negative, because a
 		// level's requirement was checked but its cost was not.
-		int num = wagerCosts[(int)currentWagerLevel];
-		manager.totalVegasSavings = (int)manager.totalVegasSavings - num;
+		int cost = wagerCosts[currentWagerLevel];
+		manager.totalVegasSavings = manager.totalVegasSavings - cost;
 		cashMultiplier = 0f;
 		addToMultiplier(0f);
 		madeWager = true;
@@ -637,17 +632,17 @@ public class VegasModeController : MonoBehaviour
 		}
 		// Moves up only when a next level exists and the bank meets that level's requirement.
 		// Otherwise the level stays the same.
-		if ((int)currentWagerLevel + 1 < wagerRequirements.Length && (int)manager.totalVegasSavings >= wagerRequirements[(int)currentWagerLevel + 1])
+		if (currentWagerLevel + 1 < wagerRequirements.Length && manager.totalVegasSavings >= wagerRequirements[currentWagerLevel + 1])
 		{
 			currentWagerLevel++;
 		}
-		int num = wagerCosts[(int)currentWagerLevel];
-		betValue.text = "BET $" + num.ToCommaStringDecimal();
+		int cost = wagerCosts[currentWagerLevel];
+		betValue.text = "BET $" + cost.ToCommaStringDecimal();
 		setUpButtonEnabled(false);
 		// The up button stays enabled only if the level after the new one also qualifies. For
 		// example, with a bank of 1200, level 3 (needs 1000) is reachable, but level 4 needs 1500,
 		// so the button greys out at level 3.
-		if ((int)currentWagerLevel + 1 < wagerRequirements.Length && (int)manager.totalVegasSavings >= wagerRequirements[(int)currentWagerLevel + 1])
+		if (currentWagerLevel + 1 < wagerRequirements.Length && manager.totalVegasSavings >= wagerRequirements[currentWagerLevel + 1])
 		{
 			setUpButtonEnabled(true);
 		}
@@ -658,14 +653,14 @@ public class VegasModeController : MonoBehaviour
 	private void betDown()
 	{
 		// Level 0 is the floor.
-		if ((int)currentWagerLevel - 1 >= 0)
+		if (currentWagerLevel - 1 >= 0)
 		{
 			currentWagerLevel--;
 		}
-		int num = wagerCosts[(int)currentWagerLevel];
-		betValue.text = "BET $" + num.ToCommaStringDecimal();
+		int cost = wagerCosts[currentWagerLevel];
+		betValue.text = "BET $" + cost.ToCommaStringDecimal();
 		setDownButtonEnabled(false);
-		if ((int)currentWagerLevel - 1 >= 0)
+		if (currentWagerLevel - 1 >= 0)
 		{
 			setDownButtonEnabled(true);
 		}
@@ -712,90 +707,84 @@ public class VegasModeController : MonoBehaviour
 	public void updateInfoText()
 	{
 		// Column 3 of the current level is the multiplier clear bonus.
-		betBonus.text = "Multiplier Clear Bonus: <#FCCD32>+" + ((float)rowClearBonus[(int)currentWagerLevel, 3]).ToCommaStringDecimal();
+		betBonus.text = "Multiplier Clear Bonus: <#FCCD32>+" + ((float)rowClearBonus[currentWagerLevel, 3]).ToCommaStringDecimal();
 		for (int i = 0; i < wagerInfo.Length; i++)
 		{
-			wagerInfo[i].animationDelay = (float)i * 0.03f;
+			wagerInfo[i].animationDelay = i * 0.03f;
 			// i / 3 is integer division: entries 0 to 2 map to column 2, 3 to 5 to column 1, and 6
 			// to 8 to column 0, so the entries list the columns in reverse order.
-			int num = 2 - Mathf.FloorToInt(i / 3);
+			int column = 2 - Mathf.FloorToInt(i / 3);
 			// Negative values are shown as a "-" prefix followed by their magnitude. The colour
 			// marks values above 1, between 0 and 1, and 0 or less.
-			if (rowClearBonus[(int)currentWagerLevel, num] >= 0f)
+			if (rowClearBonus[currentWagerLevel, column] >= 0f)
 			{
-				if (rowClearBonus[(int)currentWagerLevel, num] > 1f)
+				if (rowClearBonus[currentWagerLevel, column] > 1f)
 				{
-					wagerInfo[i].swapText("+<#FCCD32>" + ((float)rowClearBonus[(int)currentWagerLevel, num]).ToCommaStringDecimal());
+					wagerInfo[i].swapText("+<#FCCD32>" + ((float)rowClearBonus[currentWagerLevel, column]).ToCommaStringDecimal());
 				}
-				else if (rowClearBonus[(int)currentWagerLevel, num] > 0f)
+				else if (rowClearBonus[currentWagerLevel, column] > 0f)
 				{
-					wagerInfo[i].swapText("+<#94B77B>" + ((float)rowClearBonus[(int)currentWagerLevel, num]).ToCommaStringDecimal());
+					wagerInfo[i].swapText("+<#94B77B>" + ((float)rowClearBonus[currentWagerLevel, column]).ToCommaStringDecimal());
 				}
 				else
 				{
-					wagerInfo[i].swapText("+<#BE3A46>" + ((float)rowClearBonus[(int)currentWagerLevel, num]).ToCommaStringDecimal());
+					wagerInfo[i].swapText("+<#BE3A46>" + ((float)rowClearBonus[currentWagerLevel, column]).ToCommaStringDecimal());
 				}
 			}
-			else if (rowClearBonus[(int)currentWagerLevel, num] > 1f)
+			else if (rowClearBonus[currentWagerLevel, column] > 1f)
 			{
-				wagerInfo[i].swapText("-<#FCCD32>" + ((float)rowClearBonus[(int)currentWagerLevel, num] * -1f).ToCommaStringDecimal());
+				wagerInfo[i].swapText("-<#FCCD32>" + (rowClearBonus[currentWagerLevel, column] * -1f).ToCommaStringDecimal());
 			}
-			else if (rowClearBonus[(int)currentWagerLevel, num] > 0f)
+			else if (rowClearBonus[currentWagerLevel, column] > 0f)
 			{
-				wagerInfo[i].swapText("-<#94B77B>" + ((float)rowClearBonus[(int)currentWagerLevel, num] * -1f).ToCommaStringDecimal());
+				wagerInfo[i].swapText("-<#94B77B>" + (rowClearBonus[currentWagerLevel, column] * -1f).ToCommaStringDecimal());
 			}
 			else
 			{
-				wagerInfo[i].swapText("-<#BE3A46>" + ((float)rowClearBonus[(int)currentWagerLevel, num] * -1f).ToCommaStringDecimal());
+				wagerInfo[i].swapText("-<#BE3A46>" + (rowClearBonus[currentWagerLevel, column] * -1f).ToCommaStringDecimal());
 			}
 			// The fifties, onehundreds and onefifties labels mirror columns 0, 1 and 2 of the
 			// current level.
-			if (rowClearBonus[(int)currentWagerLevel, 0] >= 0f)
+			if (rowClearBonus[currentWagerLevel, 0] >= 0f)
 			{
-				TextMeshPro[] array = fifties;
-				foreach (TextMeshPro textMeshPro in array)
+				foreach (TextMeshPro label in fifties)
 				{
-					textMeshPro.text = "+" + ((float)rowClearBonus[(int)currentWagerLevel, 0]).ToCommaStringDecimal();
+					label.text = "+" + ((float)rowClearBonus[currentWagerLevel, 0]).ToCommaStringDecimal();
 				}
 			}
 			else
 			{
-				TextMeshPro[] array = fifties;
-				foreach (TextMeshPro textMeshPro2 in array)
+				foreach (TextMeshPro label in fifties)
 				{
-					textMeshPro2.text = "-" + ((float)rowClearBonus[(int)currentWagerLevel, 0] * -1f).ToCommaStringDecimal();
+					label.text = "-" + (rowClearBonus[currentWagerLevel, 0] * -1f).ToCommaStringDecimal();
 				}
 			}
-			if (rowClearBonus[(int)currentWagerLevel, 1] >= 0f)
+			if (rowClearBonus[currentWagerLevel, 1] >= 0f)
 			{
-				TextMeshPro[] array2 = onehundreds;
-				foreach (TextMeshPro textMeshPro3 in array2)
+				foreach (TextMeshPro label in onehundreds)
 				{
-					textMeshPro3.text = "+" + ((float)rowClearBonus[(int)currentWagerLevel, 1]).ToCommaStringDecimal();
-				}
-			}
-			else
-			{
-				TextMeshPro[] array2 = onehundreds;
-				foreach (TextMeshPro textMeshPro4 in array2)
-				{
-					textMeshPro4.text = "-" + ((float)rowClearBonus[(int)currentWagerLevel, 1] * -1f).ToCommaStringDecimal();
-				}
-			}
-			if (rowClearBonus[(int)currentWagerLevel, 2] >= 0f)
-			{
-				TextMeshPro[] array3 = onefifties;
-				foreach (TextMeshPro textMeshPro5 in array3)
-				{
-					textMeshPro5.text = "+" + ((float)rowClearBonus[(int)currentWagerLevel, 2]).ToCommaStringDecimal();
+					label.text = "+" + ((float)rowClearBonus[currentWagerLevel, 1]).ToCommaStringDecimal();
 				}
 			}
 			else
 			{
-				TextMeshPro[] array3 = onefifties;
-				foreach (TextMeshPro textMeshPro6 in array3)
+				foreach (TextMeshPro label in onehundreds)
 				{
-					textMeshPro6.text = "-" + ((float)rowClearBonus[(int)currentWagerLevel, 2] * -1f).ToCommaStringDecimal();
+					label.text = "-" + (rowClearBonus[currentWagerLevel, 1] * -1f).ToCommaStringDecimal();
+				}
+			}
+			if (rowClearBonus[currentWagerLevel, 2] >= 0f)
+			{
+				foreach (TextMeshPro label in onefifties)
+				{
+					label.text = "+" + ((float)rowClearBonus[currentWagerLevel, 2]).ToCommaStringDecimal();
+				}
+			}
+			else
+			{
+				foreach (TextMeshPro label in onefifties)
+				{
+					label.text = "-" + (rowClearBonus[currentWagerLevel, 2] * -1f).ToCommaStringDecimal();
 				}
 			}
 		}
