@@ -27,7 +27,7 @@ public class BGPatternBuilder : MonoBehaviour {
 	
 	void Start () {
 		curPattern = ObscuredPrefs.GetInt ("bgPattern", 1);
-		setPattern ((int)curPattern);
+		setPattern (curPattern);
 	}
 	
 	// Update is called once per frame
@@ -41,7 +41,7 @@ public class BGPatternBuilder : MonoBehaviour {
 			curPattern = 1;
 		}
 		
-		setPattern((int)curPattern);
+		setPattern(curPattern);
 		
 		// Day and night keep separate saved choices, so stepping only changes the current mode's
 		// key.
@@ -58,7 +58,7 @@ public class BGPatternBuilder : MonoBehaviour {
 		if(curPattern==0) {
 			curPattern = numPatterns;
 		}
-		setPattern((int)curPattern);
+		setPattern(curPattern);
 		
 		if(nightMode) {
 			ObscuredPrefs.SetInt ("bgPatternNight",curPattern);
@@ -142,6 +142,6 @@ public class BGPatternBuilder : MonoBehaviour {
 		} else {
 			curPattern = ObscuredPrefs.GetInt ("bgPattern", 1);
 		}
-		setPattern((int)curPattern);
+		setPattern(curPattern);
 	}
 }

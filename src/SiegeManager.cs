@@ -409,7 +409,7 @@ public class SiegeManager : MonoBehaviour {
     public void saveVegasState() {
         GameStateVegasAdditional gs = new GameStateVegasAdditional();
 
-        gs.currentMultiplier = (float)vegasManager.cashMultiplier;
+        gs.currentMultiplier = vegasManager.cashMultiplier;
         gs.madeWager = vegasManager.madeWager;
         gs.wagerLevel = vegasManager.currentWagerLevel;
 
@@ -473,13 +473,12 @@ public class SiegeManager : MonoBehaviour {
     void loadVegasState() {
         int saveState = ObscuredPrefs.GetInt( "vegasStateExists_" + modeName, 0 );
         if( saveState == 1 ) {
-            GameStateVegasAdditional gs = null;
-            gs = PlayerPrefsSerializer.Load<GameStateVegasAdditional>( "savestateDataVegas_" + modeName ) as GameStateVegasAdditional;
+            GameStateVegasAdditional gs = PlayerPrefsSerializer.Load<GameStateVegasAdditional>( "savestateDataVegas_" + modeName );
             // The multiplier is zeroed, then the saved value is added through addToMultiplier.
             vegasManager.cashMultiplier = 0;
             vegasManager.addToMultiplier( gs.currentMultiplier );
             vegasManager.madeWager = gs.madeWager;
-            if( (bool)vegasManager.madeWager ) {
+            if( vegasManager.madeWager ) {
                 vegasManager.spreadPiles();
             }
             vegasManager.currentWagerLevel = gs.wagerLevel;
@@ -518,7 +517,7 @@ public class SiegeManager : MonoBehaviour {
                 scoringHand.cribbageMode = false;
             }
 
-            GameState gs = PlayerPrefsSerializer.Load<GameState>( "savestateData_" + modeName ) as GameState;
+            GameState gs = PlayerPrefsSerializer.Load<GameState>( "savestateData_" + modeName );
 
             clearOldGame();
 
@@ -897,15 +896,15 @@ public class SiegeManager : MonoBehaviour {
             if( highscore != 0 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
-            PlayGameServices.submitScore( getLeaderboardID( mode, "Score" ), (long)highscore, string.Empty );
+            PlayGameServices.submitScore( getLeaderboardID( mode, "Score" ), highscore, string.Empty );
             if( totalbiggestWin != 0 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
-            PlayGameServices.submitScore( getLeaderboardID( mode, "Time" ), (long)totalbiggestWin, string.Empty );
+            PlayGameServices.submitScore( getLeaderboardID( mode, "Time" ), totalbiggestWin, string.Empty );
             if( totallifetimeWins != 0 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
-            PlayGameServices.submitScore( getLeaderboardID( mode, "Clears" ), (long)totallifetimeWins, string.Empty );
+            PlayGameServices.submitScore( getLeaderboardID( mode, "Clears" ), totallifetimeWins, string.Empty );
         }
         else {
             int highscore = ObscuredPrefs.GetInt( "highscore_" + mode, 0 );  //tally
@@ -916,11 +915,11 @@ public class SiegeManager : MonoBehaviour {
             if( highscore != 0 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " + highscore + " to " + getLeaderboardID( mode, "Score" ) );
             }
-            PlayGameServices.submitScore( getLeaderboardID( mode, "Score" ), (long)highscore, string.Empty );
+            PlayGameServices.submitScore( getLeaderboardID( mode, "Score" ), highscore, string.Empty );
             if( totaltotalClears != 0 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
-            PlayGameServices.submitScore( getLeaderboardID( mode, "Clears" ), (long)totaltotalClears, string.Empty );
+            PlayGameServices.submitScore( getLeaderboardID( mode, "Clears" ), totaltotalClears, string.Empty );
             if( bestTime != 999999 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
@@ -1800,7 +1799,7 @@ public class SiegeManager : MonoBehaviour {
                 // is added to the multiplier for the final haul. Example: score 100, multiplier
                 // 1.5, clear bonus 0.5 gives 200.
                 if( tCards == 0 ) {
-                    totalHaul = Mathf.FloorToInt( score * ( vegasManager.cashMultiplier + vegasManager.rowClearBonus[(int)vegasManager.currentWagerLevel, 3] ) );
+                    totalHaul = Mathf.FloorToInt( score * ( vegasManager.cashMultiplier + vegasManager.rowClearBonus[vegasManager.currentWagerLevel, 3] ) );
                 }
 
                 totalVegasSavings = totalVegasSavings + totalHaul;
@@ -1844,10 +1843,10 @@ public class SiegeManager : MonoBehaviour {
                 // totalVegasSavings already includes totalHaul here, so this shows the bank from
                 // before this game.
                 if( totalVegasSavings - totalHaul > 0 ) {
-                    GO_totalClearText.text = "Total Bank: <#94B77B>$" + ( (int)totalVegasSavings - totalHaul ).ToCommaString();
+                    GO_totalClearText.text = "Total Bank: <#94B77B>$" + ( totalVegasSavings - totalHaul ).ToCommaString();
                 }
                 else {
-                    GO_totalClearText.text = "Total Bank: <#BE3A46>-$" + ( ( (int)totalVegasSavings - totalHaul ) * -1 ).ToCommaString();
+                    GO_totalClearText.text = "Total Bank: <#BE3A46>-$" + ( ( totalVegasSavings - totalHaul ) * -1 ).ToCommaString();
                 }
                 GO_totalClearText.gameObject.GetComponent<TimedObject>().showThis = true;
                 GO_totalClearText.gameObject.GetComponent<TimedObject>().showAuxObject = false;
@@ -2030,10 +2029,10 @@ public class SiegeManager : MonoBehaviour {
         if( PlayGameServices.isSignedIn() ) {
             Debug.Log( "[Zalmevel] SUBMITTING SczoRE AFTEREMAUCHTC" );
             if( (string)modeName == "vegas" || (string)modeName == "grit" ) {
-                PlayGameServices.submitScore( getLeaderboardID( modeName, "Score" ), (long)(int)totalVegasSavings, string.Empty );
+                PlayGameServices.submitScore( getLeaderboardID( modeName, "Score" ), totalVegasSavings, string.Empty );
             }
             else {
-                PlayGameServices.submitScore( getLeaderboardID( modeName, "Score" ), (long)(int)score, string.Empty );
+                PlayGameServices.submitScore( getLeaderboardID( modeName, "Score" ), score, string.Empty );
             }
         }
         vegasManager.updateTeaserText();
@@ -2785,7 +2784,7 @@ public class SiegeManager : MonoBehaviour {
         if( (string)modeName == "vegas" || (string)modeName == "grit" ) {
             // In the betting modes a row whose bonus entry is 0 at the current wager level gives
             // no bonus. Its marker is hidden instead.
-            if( vegasManager.rowClearBonus[(int)vegasManager.currentWagerLevel, row] != 0 ) {
+            if( vegasManager.rowClearBonus[vegasManager.currentWagerLevel, row] != 0 ) {
                 if( !doneTutorialVegasJackpot ) {
                     i_jackpot.pulse();
                 }
@@ -2806,7 +2805,7 @@ public class SiegeManager : MonoBehaviour {
         yield return new WaitForSeconds( delay );
         if( (string)modeName == "vegas" || (string)modeName == "grit" ) {
             // In the betting modes a row clear raises the multiplier instead of the score.
-            vegasManager.addToMultiplier( vegasManager.rowClearBonus[(int)vegasManager.currentWagerLevel, row] );
+            vegasManager.addToMultiplier( vegasManager.rowClearBonus[vegasManager.currentWagerLevel, row] );
         }
         else {
             if( row == 2 ) {
@@ -2860,7 +2859,7 @@ public class SiegeManager : MonoBehaviour {
     public void addRowBonus( int row ) {
         // && binds tighter than ||. Both branches start the same two coroutines: the sound at 0.35
         // s, then the bonus at 0.95 s.
-        if( (string)modeName == "vegas" || (string)modeName == "grit" && vegasManager.rowClearBonus[(int)vegasManager.currentWagerLevel, row] != 0 ) {
+        if( (string)modeName == "vegas" || (string)modeName == "grit" && vegasManager.rowClearBonus[vegasManager.currentWagerLevel, row] != 0 ) {
             StartCoroutine( playRowBonusSoundIn( 0.35f ) );
             StartCoroutine( addRowBonusIn( 0.95f, row ) );
         }
@@ -2967,12 +2966,12 @@ public class SiegeManager : MonoBehaviour {
                 ObscuredPrefs.Save();
                 if( PlayGameServices.isSignedIn() ) {
                     Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
-                    PlayGameServices.submitScore( getLeaderboardID( modeName, "Clears" ), (long)(int)totalClears, string.Empty );
+                    PlayGameServices.submitScore( getLeaderboardID( modeName, "Clears" ), totalClears, string.Empty );
                 }
                 if( (string)modeName != "vegas" && (string)modeName != "grit" ) {
                     // totalClears was incremented above. The text subtracts one, so
                     // incrementLifetimeClears can later show the new total as a count-up.
-                    GO_totalClearText.text = "Lifetime Clears: " + ( (int)totalClears - 1 );
+                    GO_totalClearText.text = "Lifetime Clears: " + ( totalClears - 1 );
                     GO_totalClearText.gameObject.GetComponent<TimedObject>().doAuxFunction = true;
                     GO_totalClearText.gameObject.GetComponent<TimedObject>().showThis = true;
                 }
@@ -2990,7 +2989,7 @@ public class SiegeManager : MonoBehaviour {
                     // becomes 43.27. The default bestTime of 999999 lets the first clear always
                     // set a record.
                     time = Mathf.Round( time * 100f ) / 100f;
-                    if( time < (float)bestTime && time != -1 ) {
+                    if( time < bestTime && time != -1 ) {
                         bestTime = time;
                         ObscuredPrefs.SetFloat( "bestTime_" + modeName, bestTime );
                         ObscuredPrefs.Save();
@@ -2998,7 +2997,7 @@ public class SiegeManager : MonoBehaviour {
                             Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
                             // The leaderboard takes a long, so the fraction is dropped. Example:
                             // 43.27 is submitted as 43.
-                            PlayGameServices.submitScore( getLeaderboardID( modeName, "Time" ), (long)(float)bestTime, string.Empty );
+                            PlayGameServices.submitScore( getLeaderboardID( modeName, "Time" ), (long)bestTime, string.Empty );
                         }
                         GO_timeText.gameObject.GetComponent<TimedObject>().showAuxObject = true;
                         TimedObject auxObject = GO_timeText.gameObject.GetComponent<TimedObject>();
@@ -3080,7 +3079,7 @@ public class SiegeManager : MonoBehaviour {
 
             }
             else {
-                GO_totalClearText.text = "Total Bank: <#BE3A46>-$" + ( (int)totalVegasSavings * -1 ).ToCommaString();
+                GO_totalClearText.text = "Total Bank: <#BE3A46>-$" + ( totalVegasSavings * -1 ).ToCommaString();
             }
             GO_totalClearText.gameObject.GetComponent<TimedObject>().adjustShareImage();
             setTotalVegasSavingsText();
@@ -3097,7 +3096,7 @@ public class SiegeManager : MonoBehaviour {
     /// game-over.
     /// </summary>
     void addClearBonusToMultiplier() {
-        vegasManager.cashMultiplier += vegasManager.rowClearBonus[(int)vegasManager.currentWagerLevel, 3];
+        vegasManager.cashMultiplier += vegasManager.rowClearBonus[vegasManager.currentWagerLevel, 3];
         GO_scoreText.text = "Won: $" + score + "<#FCCD32> x " + ( (float)vegasManager.cashMultiplier ).ToCommaStringDecimal();
         vegasManager.resetVegasGame();
         saveVegasState();
@@ -3232,7 +3231,7 @@ public class SiegeManager : MonoBehaviour {
     public void setTotalVegasSavingsText() {
         if( totalVegasSavings < 0 ) {
             txt_highscore.color = negVegas;
-            txt_highscore.text = "-$" + ( (int)totalVegasSavings * -1 ).ToCommaString();
+            txt_highscore.text = "-$" + ( totalVegasSavings * -1 ).ToCommaString();
         }
         else if( totalVegasSavings == 0 ) {
             txt_highscore.color = zeroVegas;

@@ -63,7 +63,7 @@ public class iCloudHandler : MonoBehaviour
 	}
 	void loadAchievements(MemoryStream value){
 		if(achievementsManager.achievements != null){
-            AchievementData m = PlayerPrefsSerializer.LoadFromMemoryStream<AchievementData>(value) as AchievementData;
+            AchievementData m = PlayerPrefsSerializer.LoadFromMemoryStream<AchievementData>(value);
 
 
             // Only indices present on both sides are merged, so a stored array of a different
@@ -83,7 +83,7 @@ public class iCloudHandler : MonoBehaviour
 	
 	void loadVegasMode(string modeName, MemoryStream value){
 
-        VegasModeData m = PlayerPrefsSerializer.LoadFromMemoryStream<VegasModeData>(value) as VegasModeData;
+        VegasModeData m = PlayerPrefsSerializer.LoadFromMemoryStream<VegasModeData>(value);
 
         Debug.Log("loading " + modeName + ": their ticks: " + m.lastSaveTicks + "    /   my ticks: " + CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetLong("vegasSaveTicks_" + modeName, 0));
 
@@ -116,7 +116,7 @@ public class iCloudHandler : MonoBehaviour
     }
 	void loadMode(string modeName, MemoryStream value){
 
-        ModeData main = PlayerPrefsSerializer.LoadFromMemoryStream<ModeData>(value) as ModeData;
+        ModeData main = PlayerPrefsSerializer.LoadFromMemoryStream<ModeData>(value);
 
         // regular modes
         if(main.bestScore > CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("highscore_" + modeName, 0)){
