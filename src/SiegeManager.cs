@@ -622,14 +622,14 @@ public class SiegeManager : MonoBehaviour {
             foreach( HandManager hand in piles ) {
                 if( lowMotion ) {
                     float spacing = hand.getDynamicSpacing();
-                    float cardID = 0;
+                    float cardIndex = 0;
                     foreach( CardInfo card in hand.cards ) {
                         // Low-motion mode skips the settle animation, so the stacked offset is
                         // applied here directly. Example: spacing 1.8 with 4 cards shifts them by
                         // 0, 0.25, 0.5 and 0.75.
-                        card.transform.position = card.transform.position.AddYTo( spacing * ( cardID / hand.cards.Count ) / 1.8f );
-                        card.targetPos.y += ( spacing * ( cardID / hand.cards.Count ) ) / 1.8f;
-                        cardID++;
+                        card.transform.position = card.transform.position.AddYTo( spacing * ( cardIndex / hand.cards.Count ) / 1.8f );
+                        card.targetPos.y += ( spacing * ( cardIndex / hand.cards.Count ) ) / 1.8f;
+                        cardIndex++;
                     }
                 }
                 if( hand.cards.Count > 0 ) {
@@ -891,24 +891,24 @@ public class SiegeManager : MonoBehaviour {
         // lifetime winnings. Scores are submitted even when they are zero.
         if( mode == "vegas" || mode == "grit" ) {
             int highscore = ObscuredPrefs.GetInt( "highscore_" + mode, 0 );  //tally
-            int totalbiggestWin = ObscuredPrefs.GetInt( "biggestWin_" + mode, 0 );  //timer
-            int totallifetimeWins = ObscuredPrefs.GetInt( "lifetimeWins_" + mode, 0 ); //tally
+            int biggestWin = ObscuredPrefs.GetInt( "biggestWin_" + mode, 0 );  //timer
+            int lifetimeWins = ObscuredPrefs.GetInt( "lifetimeWins_" + mode, 0 ); //tally
             if( highscore != 0 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
             PlayGameServices.submitScore( getLeaderboardID( mode, "Score" ), highscore, string.Empty );
-            if( totalbiggestWin != 0 ) {
+            if( biggestWin != 0 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
-            PlayGameServices.submitScore( getLeaderboardID( mode, "Time" ), totalbiggestWin, string.Empty );
-            if( totallifetimeWins != 0 ) {
+            PlayGameServices.submitScore( getLeaderboardID( mode, "Time" ), biggestWin, string.Empty );
+            if( lifetimeWins != 0 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
-            PlayGameServices.submitScore( getLeaderboardID( mode, "Clears" ), totallifetimeWins, string.Empty );
+            PlayGameServices.submitScore( getLeaderboardID( mode, "Clears" ), lifetimeWins, string.Empty );
         }
         else {
             int highscore = ObscuredPrefs.GetInt( "highscore_" + mode, 0 );  //tally
-            int totaltotalClears = ObscuredPrefs.GetInt( "totalClears_" + mode, 0 ); //tally
+            int totalClears = ObscuredPrefs.GetInt( "totalClears_" + mode, 0 ); //tally
 
             // 999999 means no best time yet. It is still submitted.
             float bestTime = ObscuredPrefs.GetFloat( "bestTime_" + mode, 999999 ); //timer
@@ -916,10 +916,10 @@ public class SiegeManager : MonoBehaviour {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " + highscore + " to " + getLeaderboardID( mode, "Score" ) );
             }
             PlayGameServices.submitScore( getLeaderboardID( mode, "Score" ), highscore, string.Empty );
-            if( totaltotalClears != 0 ) {
+            if( totalClears != 0 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
-            PlayGameServices.submitScore( getLeaderboardID( mode, "Clears" ), totaltotalClears, string.Empty );
+            PlayGameServices.submitScore( getLeaderboardID( mode, "Clears" ), totalClears, string.Empty );
             if( bestTime != 999999 ) {
                 Debug.Log( "[Zalmevel] SUBMITTING SCORE " );
             }
@@ -1519,7 +1519,7 @@ public class SiegeManager : MonoBehaviour {
 
             int maxTime = 0;
             bool doFirstSoundSequence = true;
-            int pileInt = 0;
+            int pileIndex = 0;
 
             foreach( HandManager pile in piles ) {
                 bool soundFirstCard = true;
@@ -1558,10 +1558,10 @@ public class SiegeManager : MonoBehaviour {
                 pile.clearCards();
                 pile.SendMessage( "resetFlyaways" );
                 // In the betting modes the bonus markers of piles 6-8 are hidden.
-                if( pileInt > 5 && ( (string)modeName == "vegas" || (string)modeName == "grit" ) ) {
+                if( pileIndex > 5 && ( (string)modeName == "vegas" || (string)modeName == "grit" ) ) {
                     pile.SendMessage( "hide" );
                 }
-                pileInt++;
+                pileIndex++;
                 if( tim > maxTime ) {
                     maxTime = tim;
                 }
@@ -1955,14 +1955,14 @@ public class SiegeManager : MonoBehaviour {
             // number of games finished
             totalGamesFinished++;
             ObscuredPrefs.SetInt( "totalGamesFinished_" + modeName, totalGamesFinished );
-            int totaltotalGamesFinished = ObscuredPrefs.GetInt( "totalGamesFinished_single", 0 ) + ObscuredPrefs.GetInt( "totalGamesFinished_double", 0 ) + ObscuredPrefs.GetInt( "totalGamesFinished_cribbage", 0 ) + ObscuredPrefs.GetInt( "totalGamesFinished_vegas", 0 ) + ObscuredPrefs.GetInt( "totalGamesFinished_grit", 0 );
-            if( totaltotalGamesFinished > 100 ) {
+            int gamesFinishedInAllModes = ObscuredPrefs.GetInt( "totalGamesFinished_single", 0 ) + ObscuredPrefs.GetInt( "totalGamesFinished_double", 0 ) + ObscuredPrefs.GetInt( "totalGamesFinished_cribbage", 0 ) + ObscuredPrefs.GetInt( "totalGamesFinished_vegas", 0 ) + ObscuredPrefs.GetInt( "totalGamesFinished_grit", 0 );
+            if( gamesFinishedInAllModes > 100 ) {
                 achievements.achieve( "INTERESTED" );
             }
-            if( totaltotalGamesFinished > 500 ) {
+            if( gamesFinishedInAllModes > 500 ) {
                 achievements.achieve( "COMMITTED" );
             }
-            if( totaltotalGamesFinished > 1000 ) {
+            if( gamesFinishedInAllModes > 1000 ) {
                 achievements.achieve( "OBSESSED" );
             }
 
@@ -2401,7 +2401,7 @@ public class SiegeManager : MonoBehaviour {
 
     }
 
-    void dealCardDefToPile( HandManager pile, bool faceUp, int row, CardDef c1, Vector3 position ) {
+    void dealCardDefToPile( HandManager pile, bool faceUp, int row, CardDef cardDef, Vector3 position ) {
         GameObject card;
         // A 180-degree Y rotation shows the card back. While paused every card is dealt face down
         // so no faces show.
@@ -2411,22 +2411,22 @@ public class SiegeManager : MonoBehaviour {
         else {
             card = Instantiate( cardPrefab, position, Quaternion.Euler( 0, 180f, 0 ) ) as GameObject;
         }
-        card.name = "[" + c1.Text + "_" + c1.Symbol + "]";
+        card.name = "[" + cardDef.Text + "_" + cardDef.Symbol + "]";
         CardInfo cardInfo = card.AddComponent( typeof( CardInfo ) ) as CardInfo;
         cardInfo.init();
-        cardInfo.def = new CardDef( c1.Text, c1.Symbol, c1.Pattern );
+        cardInfo.def = new CardDef( cardDef.Text, cardDef.Symbol, cardDef.Pattern );
         // -99 in a CardDef's Row means "no stored row", so the row passed in is used. A loaded
         // card brings its own row.
-        if( c1.Row == -99 ) {
+        if( cardDef.Row == -99 ) {
             cardInfo.def.Row = row;
         }
         else {
-            cardInfo.def.Row = c1.Row;
+            cardInfo.def.Row = cardDef.Row;
         }
         cardInfo.AddToHand( pile );
 
         cardInfo.cardArt = card.GetComponent<CardArtManager>();
-        cardInfo.cardArt.setupSprite( c1.Suit, c1.Value, cardBGPattern );
+        cardInfo.cardArt.setupSprite( cardDef.Suit, cardDef.Value, cardBGPattern );
         cardInfo.cardArt.setNightMode( nightMode );
         if( pile == trashPile ) {
             cardInfo.cardArt.updateSortingLayer( pile.cards.Count );
@@ -2439,7 +2439,7 @@ public class SiegeManager : MonoBehaviour {
         // Row -1 is the bonus card, dealt last. The bonus checks, the hand search and the first
         // tutorials therefore start once the deal completes.
         if( row == -1 ) {
-            bonusSuit = c1.Suit;
+            bonusSuit = cardDef.Suit;
             cardInfo.cardArt.updateSortingLayer( 50 );
             card.transform.localScale = card.transform.localScale * 0.63f;
             foreach( HandManager hand in piles ) {
@@ -2904,7 +2904,7 @@ public class SiegeManager : MonoBehaviour {
 
         bestHandFinder.checkHands( topCards, scoringHand.cribbageMode );
 
-        bool noCardsleft = true;
+        bool oneCardEach = true;
         int foundSuit = -1;
         int pilesWCards = 0;
         tCards = 0;
@@ -2927,7 +2927,7 @@ public class SiegeManager : MonoBehaviour {
                 checkStraight.Add( curValue );
             }
             if( hand.cards.Count != 1 ) {
-                noCardsleft = false;
+                oneCardEach = false;
             }
             tCards += hand.cards.Count;
         }
@@ -2943,17 +2943,17 @@ public class SiegeManager : MonoBehaviour {
                 totalClears++;
                 ObscuredPrefs.SetInt( "totalClears_" + modeName, totalClears );
 
-                int totaltotalClears = ObscuredPrefs.GetInt( "totalClears_single", 0 ) + ObscuredPrefs.GetInt( "totalClears_double", 0 ) + ObscuredPrefs.GetInt( "totalClears_cribbage", 0 ) + ObscuredPrefs.GetInt( "totalClears_vegas", 0 ) + ObscuredPrefs.GetInt( "totalClears_grit", 0 );
-                if( totaltotalClears >= 1 ) {
+                int clearsInAllModes = ObscuredPrefs.GetInt( "totalClears_single", 0 ) + ObscuredPrefs.GetInt( "totalClears_double", 0 ) + ObscuredPrefs.GetInt( "totalClears_cribbage", 0 ) + ObscuredPrefs.GetInt( "totalClears_vegas", 0 ) + ObscuredPrefs.GetInt( "totalClears_grit", 0 );
+                if( clearsInAllModes >= 1 ) {
                     achievements.achieve( "FINALLY" );
                 }
-                if( totaltotalClears >= 100 ) {
+                if( clearsInAllModes >= 100 ) {
                     achievements.achieve( "CLEAN" );
                 }
-                if( totaltotalClears >= 250 ) {
+                if( clearsInAllModes >= 250 ) {
                     achievements.achieve( "IMMACULATE" );
                 }
-                if( totaltotalClears >= 500 ) {
+                if( clearsInAllModes >= 500 ) {
                     achievements.achieve( "SPOTLESS" );
                 }
                 if( numTrashes < leastTrashes ) {
@@ -3000,9 +3000,9 @@ public class SiegeManager : MonoBehaviour {
                             PlayGameServices.submitScore( getLeaderboardID( modeName, "Time" ), (long)bestTime, string.Empty );
                         }
                         GO_timeText.gameObject.GetComponent<TimedObject>().showAuxObject = true;
-                        TimedObject auxObject = GO_timeText.gameObject.GetComponent<TimedObject>();
-                        auxObject.showAuxObject = true;
-                        auxObject.auxObject.GetComponent<TextMeshPro>().text = "New Best Time!";
+                        TimedObject timeObject = GO_timeText.gameObject.GetComponent<TimedObject>();
+                        timeObject.showAuxObject = true;
+                        timeObject.auxObject.GetComponent<TextMeshPro>().text = "New Best Time!";
                     }
                     else {
                         GO_timeText.gameObject.GetComponent<TimedObject>().showAuxObject = false;
@@ -3046,11 +3046,11 @@ public class SiegeManager : MonoBehaviour {
             achievements.achieve( "CHEATER" );
         }
 
-        // These achievements need all nine piles to have a top card. noCardsleft stays true only
+        // These achievements need all nine piles to have a top card. oneCardEach stays true only
         // if every pile holds exactly one card. foundSuit stays >= 0 only if every top card has
         // the same suit; -2 marks a mix.
         if( pilesWCards == 9 ) {
-            if( noCardsleft ) {
+            if( oneCardEach ) {
                 achievements.achieve( "FLATLAND" );
             }
 
@@ -3244,118 +3244,118 @@ public class SiegeManager : MonoBehaviour {
     }
 
     public void checkForPinWheel() {
-        bool anyZero = false;
+        bool foundPile = false;
         foreach( CardInfo c in scoringHand.cards ) {
             // Reads the character at index 5 of the pile's GameObject name, so pile objects must
             // be named "Pile N". Example: "Pile 4" gives '4'. PINWHEEL_1 needs piles 0, 2, 4, 6
             // and 8.
             if( c.parentHand.name[5] == '0' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
-        anyZero = false;
+        foundPile = false;
         foreach( CardInfo c in scoringHand.cards ) {
             if( c.parentHand.name[5] == '2' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
-        anyZero = false;
+        foundPile = false;
 
         foreach( CardInfo c in scoringHand.cards ) {
             if( c.parentHand.name[5] == '4' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
-        anyZero = false;
+        foundPile = false;
 
         foreach( CardInfo c in scoringHand.cards ) {
             if( c.parentHand.name[5] == '6' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
-        anyZero = false;
+        foundPile = false;
 
         foreach( CardInfo c in scoringHand.cards ) {
             if( c.parentHand.name[5] == '8' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
         achievements.achieve( "PINWHEEL_1" );
     }
 
     public void checkForPinWheel2() {
-        bool anyZero = false;
+        bool foundPile = false;
         foreach( CardInfo c in scoringHand.cards ) {
             // PINWHEEL_2 needs one card from each of piles 1, 3, 4, 5 and 7.
             if( c.parentHand.name[5] == '1' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
-        anyZero = false;
+        foundPile = false;
         foreach( CardInfo c in scoringHand.cards ) {
             if( c.parentHand.name[5] == '3' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
-        anyZero = false;
+        foundPile = false;
 
         foreach( CardInfo c in scoringHand.cards ) {
             if( c.parentHand.name[5] == '4' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
-        anyZero = false;
+        foundPile = false;
 
         foreach( CardInfo c in scoringHand.cards ) {
             if( c.parentHand.name[5] == '5' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
-        anyZero = false;
+        foundPile = false;
 
         foreach( CardInfo c in scoringHand.cards ) {
             if( c.parentHand.name[5] == '7' ) {
-                anyZero = true;
+                foundPile = true;
                 break;
             }
         }
-        if( !anyZero ) {
+        if( !foundPile ) {
             return;
         }
         achievements.achieve( "PINWHEEL_2" );

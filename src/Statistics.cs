@@ -367,22 +367,22 @@ public class Statistics : MonoBehaviour {
 		{
 			return "th";
 		}else{
-			int numInMind;
+			int lastDigit;
 			if(num < 10)
 			{
-				numInMind = num;
+				lastDigit = num;
 			}else{
 				// The last decimal digit, e.g. 47 gives 7.
-				numInMind = num - Mathf.FloorToInt(num/10)*10;
+				lastDigit = num - Mathf.FloorToInt(num/10)*10;
 			}
-			if(numInMind == 1)
+			if(lastDigit == 1)
 			{
 				return "st";
 			}
-			else if(numInMind == 2)
+			else if(lastDigit == 2)
 			{
 				return "nd";
-			}else if(numInMind == 3)
+			}else if(lastDigit == 3)
 			{
 				return "rd";
 			}else{
