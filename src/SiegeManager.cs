@@ -1416,11 +1416,6 @@ public class SiegeManager : MonoBehaviour {
         totalGamesStarted++;
         ObscuredPrefs.SetInt( "totalGamesStarted_" + modeName, totalGamesStarted );
         ObscuredPrefs.Save();
-        var flurryParams = new Dictionary<string, object>();
-        flurryParams.Add( "mode", modeName );
-        flurryParams.Add( "cardBG", cardBGPattern );
-        flurryParams.Add( "wallpaper", background.GetComponent<BGPatternBuilder>().curPattern );
-        flurryParams.Add( "bailedOnLastGame", ( ObscuredPrefs.GetInt( "savestate_" + modeName, 0 ) == 1 ) );
         logNewGame();
         paused = false;
     }
@@ -2508,12 +2503,6 @@ public class SiegeManager : MonoBehaviour {
         scoringHand.processHand();
         payoutTable.figureBonuses( scoringHand.curHandQuality, (string)modeName == "vegas" || (string)modeName == "grit" );
 
-        int totalCardValue = 0;
-
-        foreach( CardInfo c in scoringHand.cards ) {
-            totalCardValue += c.def.Value;
-        }
-
         // Above Nothing is a complete hand that can be cashed in. Below Nothing is a partial hand:
         // its title shows, but cash-in is hidden.
         if( scoringHand.curHandQuality > HandManager.HandQuality.Nothing ) {
@@ -2707,14 +2696,6 @@ public class SiegeManager : MonoBehaviour {
 
 
             audio.pitch = 1f;
-            bool endRound = false;
-            int cards = 0;
-            foreach( HandManager p in piles ) {
-                cards += p.cards.Count;
-            }
-            if( cards - scoringHand.cards.Count == 0 ) {
-                endRound = true;
-            }
             audio.PlayOneShot( fx_score );
             scoringHand.clearCards();
         }
@@ -2761,14 +2742,6 @@ public class SiegeManager : MonoBehaviour {
                 StartCoroutine( playDealCardSoundIn( 0.01f ) );
             }
 
-            bool endRound = false;
-            int cards = 0;
-            foreach( HandManager p in piles ) {
-                cards += p.cards.Count;
-            }
-            if( cards - scoringHand.cards.Count == 0 ) {
-                endRound = true;
-            }
             audio.PlayOneShot( fx_trash );
             scoringHand.clearCards();
         }
